@@ -1,0 +1,9 @@
+using UnityEngine;
+
+
+public class TestIAPButtonComponent : MonoBehaviour
+{
+	public void StartPurchase() {
+		IAPManager.StartPurchase ();
+	}
+}
