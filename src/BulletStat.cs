@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// A bullet's flight statistics.
+/// </summary>
+public class BulletStat : MonoBehaviour {
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// What the player plays with.
+/// </summary>
+public enum InputType {
+	MOUSE,
+	TOUCH,
+	GAMEPAD,
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Which controller menu the input manager serves.
+/// </summary>
+public enum MenuType {
+	INGAME,
+	SPEED,
+}

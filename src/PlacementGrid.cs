@@ -1,0 +1,391 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+/// <summary>
+/// The building grid. It creates weapons from its prefab per type, keeps the ones on the grid as
+/// its children, moves the selected one with the pointer and tells it whether it may stand there
+/// (not over another weapon), and hands presses to GridElement.MouseDown.
+/// </summary>
+public class PlacementGrid : MonoBehaviour {
+	public const int TELEPORT = 8;
+	public const int AXE = 9;
+	public const int SAW = 10;
+	public const int TESLA = 13;
+	public const int BARREL = 18;
+	public const int DISCO = 23;
+	public const int MINI_LASER = 34;
+
+	[SerializeField]
+	private GameObject[] m_weaponPrefabs = new GameObject[GameSave.A_Top];
+
+	[SerializeField]
+	private GameObject m_goldenBackPref;
+
+	List<GameObject> m_objects = new List<GameObject>();
+	GameObject m_currObject = null;
+	bool m_createNewAfterPlace = false;
+	bool m_ignoreSelection = false;
+	bool m_wasMouseDown = false;
+	Quaternion m_baseRotation = Quaternion.identity;
+
+	void Awake(){
+		// The weapons on the grid outlive game_scene and empty_scene, as Game does.
+		DontDestroyOnLoad(gameObject);
+	}
+
+	public void Initialise(){
+		m_objects.Clear();
+		m_currObject = null;
+		m_ignoreSelection = false;
+		m_wasMouseDown = Input.GetKey("mouse 0");
+	}
+
+	void Update(){
+		bool mouseDown = Input.GetKey("mouse 0");
+		bool pressed = mouseDown && !m_wasMouseDown;
+		m_wasMouseDown = mouseDown;
+
+		if(m_ignoreSelection || Game.state != Game.BUILD_MODE){
+			return;
+		}
+
+		if(m_currObject != null){
+			Vector3 pos = Input.mousePosition;
+			m_currObject.transform.position = new Vector3(pos.x, pos.y, 0f);
+			m_currObject.GetComponent<GridElement>().SetCanBePlaced(!IsOverOtherWeapon(m_currObject));
+		}
+
+		if(pressed){
+			if(m_currObject != null){
+				m_currObject.GetComponent<GridElement>().MouseDown(m_createNewAfterPlace);
+			} else {
+				GameObject weapon = GetWeaponAt(Input.mousePosition);
+				if(weapon != null){
+					weapon.GetComponent<GridElement>().MouseDown(false);
+				}
+			}
+		}
+	}
+
+	bool IsOverOtherWeapon(GameObject obj){
+		Bounds bounds = obj.GetComponent<BoxCollider2D>().bounds;
+		foreach(GameObject other in m_objects){
+			if(other == obj || other.GetComponent<GridElement>().GetState() != GridElement.BUILDING_IDLE){
+				continue;
+			}
+			Bounds b = other.GetComponent<BoxCollider2D>().bounds;
+			if(bounds.min.x < b.max.x && bounds.max.x > b.min.x && bounds.min.y < b.max.y && bounds.max.y > b.min.y){
+				return true;
+			}
+		}
+		return false;
+	}
+
+	GameObject GetWeaponAt(Vector3 point){
+		foreach(GameObject obj in m_objects){
+			Bounds b = obj.GetComponent<BoxCollider2D>().bounds;
+			if(point.x >= b.min.x && point.x <= b.max.x && point.y >= b.min.y && point.y <= b.max.y){
+				return obj;
+			}
+		}
+		return null;
+	}
+
+	/// <summary>
+	/// Creates a weapon of TYPE. MOVING: it starts following the pointer, and is paid when placed.
+	/// CHARGE: its cost is charged now.
+	/// </summary>
+	public GameObject CreateObject(int type, Quaternion rot, Vector3 pos, bool moving = false, bool charge = false, int placement = GridElement.PLACEMENT_NONE, Vector3 scale = default(Vector3), float rotationSpeed = 0f){
+		GameObject obj = Instantiate(m_weaponPrefabs[type], pos, rot);
+		obj.name = m_weaponPrefabs[type].name;
+		obj.transform.SetParent(transform);
+		if(scale != Vector3.zero){
+			obj.transform.localScale = scale;
+		}
+
+		GridElement element = obj.GetComponent<GridElement>();
+		element.SetWeaponType(type);
+		element.SetMyPlacement(placement);
+		BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
+		weapon.m_rotationSpeed = rotationSpeed;
+
+		ConnectPair(obj);
+		m_objects.Add(obj);
+		WeaponsCounter.Inc(type);
+		if(type == TELEPORT){
+			TeleportManager.instance.teleportCount ++;
+		}
+		if(charge){
+			PlayerMoney.DecDollars(GetCost(type));
+		}
+
+		if(moving){
+			weapon.needCharge = !charge;
+			SelectObject(obj, -1, false);
+		} else {
+			element.Init();
+		}
+		element.SetPlacementCollider();
+		return obj;
+	}
+
+	void ConnectPair(GameObject obj){
+		Tesla tesla = obj.GetComponent<Tesla>();
+		MiniLaser laser = obj.GetComponent<MiniLaser>();
+		foreach(GameObject other in m_objects){
+			if(tesla != null && other.GetComponent<Tesla>() != null && other.GetComponent<Tesla>().connectedLightning == null){
+				tesla.connectedLightning = other.GetComponent<Tesla>();
+				other.GetComponent<Tesla>().connectedLightning = tesla;
+				return;
+			}
+			if(laser != null && other.GetComponent<MiniLaser>() != null && other.GetComponent<MiniLaser>().connectedLaser == null){
+				laser.connectedLaser = other.GetComponent<MiniLaser>();
+				other.GetComponent<MiniLaser>().connectedLaser = laser;
+				return;
+			}
+		}
+	}
+
+	public GameObject CreateObjectInMousePos(int type){
+		if(m_currObject != null){
+			DeleteCurrObject();
+		}
+		GameObject pref = m_weaponPrefabs[type];
+		Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f);
+		GameObject obj = CreateObject(type, pref.transform.rotation, pos, true, false, pref.GetComponent<GridElement>().GetMyPlacementMode(), Vector3.zero, pref.GetComponent<BaseWeapon>().m_rotationSpeed);
+		m_createNewAfterPlace = true;
+		return obj;
+	}
+
+	GameObject CreateSecondPart(int type){
+		Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f);
+		GameObject pref = m_weaponPrefabs[type];
+		return CreateObject(type, pref.transform.rotation, pos, true, false, pref.GetComponent<GridElement>().GetMyPlacementMode(), Vector3.zero, pref.GetComponent<BaseWeapon>().m_rotationSpeed);
+	}
+
+	public void CreateTeleport(){
+		CreateSecondPart(TELEPORT);
+	}
+
+	public void CreateLightning(){
+		CreateSecondPart(TESLA);
+	}
+
+	public void CreateMinilaser(){
+		CreateSecondPart(MINI_LASER);
+	}
+
+	void CreateBarrelWithDirection(int direction){
+		GameObject obj = CreateObjectInMousePos(BARREL);
+		obj.GetComponent<BarrelHolder>().m_direction = direction;
+		obj.transform.eulerAngles = new Vector3(0f, 0f, 90f * direction);
+	}
+
+	public void CreateBarrel(){
+		CreateBarrelWithDirection(0);
+	}
+
+	public void CreateBarrelU(){
+		CreateBarrelWithDirection(1);
+	}
+
+	public void CreateBarrelL(){
+		CreateBarrelWithDirection(2);
+	}
+
+	public void CreateBarrelD(){
+		CreateBarrelWithDirection(3);
+	}
+
+	void CreateSpinning(int type, float sign){
+		GameObject obj = CreateObjectInMousePos(type);
+		BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
+		weapon.m_rotationSpeed = Mathf.Abs(weapon.m_rotationSpeed) * sign;
+	}
+
+	public void CreateSaw(){
+		CreateSpinning(SAW, 1f);
+	}
+
+	public void CreateSawR(){
+		CreateSpinning(SAW, -1f);
+	}
+
+	public void CreateAxe(){
+		CreateSpinning(AXE, 1f);
+	}
+
+	public void CreateAxeReverse(){
+		CreateSpinning(AXE, -1f);
+	}
+
+	/// <summary>
+	/// Makes OBJ the weapon that follows the pointer. PICKED: a placed weapon taken up again.
+	/// </summary>
+	public void SelectObject(GameObject obj, int type, bool picked){
+		m_currObject = obj;
+		m_createNewAfterPlace = false;
+		GridElement element = obj.GetComponent<GridElement>();
+		element.SetState(GridElement.BUILDING_MOVING);
+		if(picked){
+			element.ShowSelection();
+		}
+	}
+
+	public void UpdateBaseRotation(){
+		if(m_currObject != null){
+			m_baseRotation = m_currObject.transform.rotation;
+		}
+	}
+
+	public void ResetCurrObject(){
+		if(m_currObject != null){
+			m_currObject.GetComponent<GridElement>().HideSelection();
+		}
+		m_currObject = null;
+	}
+
+	public void ResetSelection(){
+		foreach(GameObject obj in m_objects){
+			obj.GetComponent<GridElement>().HideSelection();
+		}
+	}
+
+	void RemoveObject(GameObject obj, bool refund){
+		int type = obj.GetComponent<GridElement>().GetWeaponType();
+		if(refund && !obj.GetComponent<BaseWeapon>().needCharge){
+			PlayerMoney.IncDollars(GetCost(type));
+		}
+		m_objects.Remove(obj);
+		WeaponsCounter.Dec(type);
+		if(type == TELEPORT){
+			TeleportManager.instance.teleportCount --;
+		}
+		Tesla tesla = obj.GetComponent<Tesla>();
+		if(tesla != null && tesla.connectedLightning != null){
+			tesla.connectedLightning.connectedLightning = null;
+		}
+		MiniLaser laser = obj.GetComponent<MiniLaser>();
+		if(laser != null && laser.connectedLaser != null){
+			laser.connectedLaser.connectedLaser = null;
+		}
+		if(obj == m_currObject){
+			m_currObject = null;
+		}
+		Destroy(obj);
+	}
+
+	public void DeleteCurrObject(){
+		if(m_currObject != null){
+			RemoveObject(m_currObject, true);
+		}
+	}
+
+	public void TrySellSelectedWeapon(){
+		DeleteCurrObject();
+	}
+
+	public void DoCLearAllSilent(){
+		foreach(GameObject obj in m_objects.ToArray()){
+			RemoveObject(obj, false);
+		}
+	}
+
+	public void IgnoreSelection(){
+		m_ignoreSelection = true;
+	}
+
+	public void StopIgnoreSelection(){
+		m_ignoreSelection = false;
+	}
+
+	public bool IsHaveLockedWeapon(){
+		if(!LockWeaponForMobile.isLock){
+			return false;
+		}
+		foreach(GameObject obj in m_objects){
+			if(LockWeaponForMobile.IsWeaponInLockList(obj)){
+				return true;
+			}
+		}
+		return false;
+	}
+
+	public void DeleteLockedWeapon(){
+		foreach(GameObject obj in m_objects.ToArray()){
+			if(LockWeaponForMobile.IsWeaponInLockList(obj)){
+				RemoveObject(obj, true);
+			}
+		}
+	}
+
+	public void AllWeaponsPlayMode(){
+		foreach(GameObject obj in m_objects){
+			obj.GetComponent<GridElement>().SetCollisionCollider();
+			obj.GetComponent<BoxCollider2D>().enabled = true;
+			obj.GetComponent<BaseWeapon>().PlayMode();
+		}
+	}
+
+	public void AllWeaponsBuildingMode(){
+		foreach(GameObject obj in m_objects){
+			obj.GetComponent<BaseWeapon>().BuildingMode();
+			obj.GetComponent<GridElement>().SetPlacementCollider();
+		}
+	}
+
+	public void DisableWeaponCollider(){
+		foreach(GameObject obj in m_objects){
+			obj.GetComponent<BoxCollider2D>().enabled = false;
+		}
+	}
+
+	public GameObject GetDisco(){
+		foreach(GameObject obj in m_objects){
+			if(obj.GetComponent<GridElement>().GetWeaponType() == DISCO){
+				return obj;
+			}
+		}
+		return null;
+	}
+
+	public int GetCost(int type){
+		return m_weaponPrefabs[type].GetComponent<BaseWeapon>().m_cost;
+	}
+
+	public GameObject GetGoldenBackPref(){
+		return m_goldenBackPref;
+	}
+
+	public List<GameObject> GetObjects(){
+		return new List<GameObject>(m_objects);
+	}
+
+	/// <summary>
+	/// The weapons that stand on the grid, without the one that follows the pointer.
+	/// </summary>
+	public List<GameObject> GetPlacedObjects(){
+		List<GameObject> placed = new List<GameObject>();
+		foreach(GameObject obj in m_objects){
+			if(obj.GetComponent<GridElement>().GetState() == GridElement.BUILDING_IDLE){
+				placed.Add(obj);
+			}
+		}
+		return placed;
+	}
+
+	public void _SaveObjects(){
+		GameSave.SetObjects(GetPlacedObjects());
+		GameSave.Save();
+	}
+
+	public void _SaveSandboxObjects(){
+		GameSave.SetSandboxObjects(GetPlacedObjects());
+		GameSave.Save();
+	}
+
+	public void _SaveDestroyerObjects(){
+		GameSave.SetDestroyerModeObjects(GetPlacedObjects());
+		GameSave.Save();
+	}
+}

@@ -1,0 +1,41 @@
+using UnityEngine;
+
+/// <summary>
+/// One part of the ragdoll (tagged "Player"). Damage to it goes to its ragdoll; spikes and stakes
+/// that it touches are told to the ragdoll.
+/// </summary>
+public class RagdollPart : MonoBehaviour {
+	public RupType m_type = RupType.BODY;
+
+	Ragdoll m_ragdoll;
+
+	public void SetRagdoll(Ragdoll ragdoll){
+		m_ragdoll = ragdoll;
+	}
+
+	public Ragdoll ragdoll{
+		get{
+			return m_ragdoll;
+		}
+	}
+
+	public void TakeDamage(int val){
+		m_ragdoll.TakeDamage(val);
+	}
+
+	void OnTriggerEnter2D(Collider2D other){
+		if(other.gameObject.tag == "spikes"){
+			m_ragdoll.SetOnSpikes(true);
+		} else if(other.gameObject.tag == "stake"){
+			m_ragdoll.isOnStake = true;
+		}
+	}
+
+	void OnTriggerExit2D(Collider2D other){
+		if(other.gameObject.tag == "spikes"){
+			m_ragdoll.SetOnSpikes(false);
+		} else if(other.gameObject.tag == "stake"){
+			m_ragdoll.isOnStake = false;
+		}
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// The rune icon on a weapon that a rune can be put on.
+/// </summary>
+public class RuneIcon : MonoBehaviour {
+}

@@ -1,0 +1,6 @@
+/// <summary>
+/// Ragdoll skins.
+/// </summary>
+public enum SkinEnum {
+	F,
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// A Tesla coil; it works in pairs, lightning running to its connected partner.
+/// </summary>
+public class Tesla : BaseWeapon {
+	public Tesla connectedLightning = null;
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+
+/// <summary>
+/// How many weapons of each type stand on the grid.
+/// </summary>
+public class WeaponsCounter {
+	static int[] m_counters = new int[GameSave.A_Top];
+
+	public static void Init(){
+		if(m_counters == null || m_counters.Length != GameSave.A_Top){
+			m_counters = new int[GameSave.A_Top];
+		}
+	}
+
+	public static void ResetCounters(){
+		m_counters = new int[GameSave.A_Top];
+	}
+
+	public static void Inc(int type){
+		m_counters[type] ++;
+	}
+
+	public static void Dec(int type){
+		if(m_counters[type] > 0){
+			m_counters[type] --;
+		}
+	}
+
+	public static int Get(int type){
+		return m_counters[type];
+	}
+}

@@ -1,0 +1,67 @@
+using System;
+using System.IO;
+using System.Reflection;
+using System.Runtime.Loader;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Starts the example host, as the start command does, in an assembly context of its own so that
+/// every run begins with the game's static state fresh, on the data folder given.
+/// </summary>
+public sealed class GameRun : IDisposable
+{
+    static readonly string[] OWN = { "example", "Assembly-CSharp", "UnityEngine" };
+
+    public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+
+    sealed class Context : AssemblyLoadContext
+    {
+        public Context() : base("game", true) { }
+        protected override Assembly Load(AssemblyName name)
+        {
+            string path = Path.Combine(AppContext.BaseDirectory, name.Name + ".dll");
+            return Array.IndexOf(OWN, name.Name) >= 0 && System.IO.File.Exists(path) ? LoadFromAssemblyPath(path) : null;
+        }
+    }
+
+    Context m_context;
+
+    /// <summary>The engine assembly of the run in progress, for a test's own calls into it.</summary>
+    public Assembly Engine { get; private set; }
+
+    public static void Setting(string name, string value) { Environment.SetEnvironmentVariable(name, value); }
+
+    /// <summary>Runs the host on these commands (one a line, as standard input gives them) and returns what it printed.</summary>
+    public string Run(params string[] commands) { return Run(null, commands); }
+
+    public string Run(Action<GameRun> beforeStart, params string[] commands)
+    {
+        Setting("GAME_DATA_PATH", DataPath);
+        m_context = new Context();
+        using (m_context.EnterContextualReflection())
+        {
+            Assembly host = m_context.LoadFromAssemblyName(new AssemblyName("example"));
+            Engine = m_context.LoadFromAssemblyName(new AssemblyName("UnityEngine"));
+            beforeStart?.Invoke(this);
+            StringWriter output = new StringWriter();
+            host.GetType("Host").GetMethod("Run").Invoke(null, new object[] { new StringReader(string.Join("\n", commands)), output });
+            return output.ToString();
+        }
+    }
+
+    /// <summary>Sets a static field of the engine stand-in (the test's own call).</summary>
+    public void SetStatic(string type, string field, object value)
+    {
+        Engine.GetType(type).GetField(field).SetValue(null, value);
+    }
+
+    public string File(string name) { return Path.Combine(DataPath, name); }
+
+    public void Dispose()
+    {
+        if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
+        foreach (string s in new[] { "GAME_ADS_READY", "GAME_ADS_RESULT", "GAME_ADMOB_LOADS", "GAME_SYSTEM_LANGUAGE" }) Setting(s, null);
+    }
+}
