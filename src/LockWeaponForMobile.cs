@@ -4,8 +4,8 @@ using UnityEngine;
 /// The premium weapons of the mobile build. Locked while the player has no full version.
 /// </summary>
 public class LockWeaponForMobile {
-	// Teleport, Tesla, laser, disco, ice gun and mini laser.
-	static readonly int[] LOCKED_TYPES = { 8, 13, 21, 23, 27, 34 };
+	// Teleport, Tesla, laser, disco and mini laser.
+	static readonly int[] LOCKED_TYPES = { 8, 13, 21, 23, 34 };
 
 	static bool m_isLock = false;
 
