@@ -119,10 +119,9 @@ public static class Host
 
     static Type FindType(string name)
     {
-        foreach (Assembly a in AppDomain.CurrentDomain.GetAssemblies().Where(a => a.GetName().Name == "Assembly-CSharp")
-            .Concat(new[] { typeof(Player).Assembly }))
+        foreach (Assembly a in new[] { typeof(Game).Assembly, typeof(Player).Assembly })
         {
-            Type t = a.GetType(name);
+            Type t = a.GetTypes().FirstOrDefault(x => x.FullName == name || x.Name == name);
             if (t != null) return t;
         }
         throw new ArgumentException("no type " + name);

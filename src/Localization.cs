@@ -207,8 +207,8 @@ public class Localization
 		}
 
 		Language currentLangFromPref = (Language)_langFromPlayerPrefs;
-		if ((currentLangFromPref != Language.EN) ||
-		    (currentLangFromPref != Language.RU) ||
+		if ((currentLangFromPref != Language.EN) &&
+		    (currentLangFromPref != Language.RU) &&
 		    (currentLangFromPref != Language.UA)) {
 			//if no steam or ios or android - language is english
 			_langFromPlayerPrefs = (int)Language.EN;

@@ -166,10 +166,11 @@ namespace UnityEngine
     public class Animator : Behaviour
     {
         /// <summary>The triggers set, in order, and the bools: what the animation would play.</summary>
-        public readonly List<string> triggers = new List<string>();
-        public readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
+        readonly List<string> triggers = new List<string>();
+        readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetTrigger(string name) { triggers.Add(name); }
         public void ResetTrigger(string name) { triggers.Remove(name); }
+        public List<string> Triggered() { return triggers; }
         public void SetBool(string name, bool value) { bools[name] = value; }
         public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }

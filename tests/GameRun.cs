@@ -12,7 +12,7 @@ using Xunit;
 /// </summary>
 public sealed class GameRun : IDisposable
 {
-    static readonly string[] OWN = { "example", "Assembly-CSharp", "UnityEngine" };
+    static readonly string[] OWN = { "example", "Assembly-CSharp", "UnityEngine", "System.Runtime.Serialization.Formatters" };
 
     public readonly string DataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 
