@@ -130,13 +130,19 @@ public static class Host
     static void Call(List<string> w, TextWriter output)
     {
         Type type = FindType(w[2]);
-        object target = w[1] == "-" ? null : Find(w[1]).GetComponent(type);
+        object target = w[1] == "-" ? null : type == typeof(GameObject) ? Find(w[1]) : (object)Find(w[1]).GetComponent(type);
         if (w[1] != "-" && target == null) throw new ArgumentException(w[1] + " has no " + w[2]);
         string[] args = w.Skip(4).ToArray();
         BindingFlags flags = BindingFlags.Public | (target == null ? BindingFlags.Static : BindingFlags.Instance);
         MethodInfo method = type.GetMethods(flags).FirstOrDefault(m => m.Name == w[3]
             && args.Length <= m.GetParameters().Length
             && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
+        FieldInfo field = type.GetField(w[3], flags);
+        if (method == null && field != null && args.Length == 0)
+        {
+            output.WriteLine("=> " + Describe(field.GetValue(target)));
+            return;
+        }
         if (method == null) throw new ArgumentException("no method " + w[2] + "." + w[3] + " for " + args.Length + " arguments");
         ParameterInfo[] ps = method.GetParameters();
         object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
@@ -153,7 +159,8 @@ public static class Host
         if (t.IsEnum) return Enum.Parse(t, s, true);
         if (t == typeof(Vector3)) { string[] p = s.Split(','); return new Vector3(F(p[0]), F(p[1]), p.Length > 2 ? F(p[2]) : 0); }
         if (t == typeof(Quaternion)) return Quaternion.Euler(0, 0, F(s));
-        if (t == typeof(GameObject)) return Find(s);
+        if (t == typeof(GameObject) || t == typeof(UnityEngine.Object)) return Find(s);
+        if (t == typeof(int[])) return s.Split(',').Select(int.Parse).ToArray();
         if (typeof(Component).IsAssignableFrom(t)) return Find(s).GetComponent(t);
         if (t == typeof(List<GameObject>)) return Find(s).transform.Cast<Transform>().Select(c => c.gameObject).ToList();
         throw new ArgumentException("cannot pass " + s + " as " + t.Name);

@@ -105,8 +105,11 @@ public class GUIManager : MonoBehaviour {
 		return m_achievementProgress;
 	}
 
+	/// <summary>
+	/// The tutorial belongs to the story; the other modes keep it hidden.
+	/// </summary>
 	public void CreateTutorial(bool show){
-		m_tutorialHolder.SetActive(show);
+		m_tutorialHolder.SetActive(show && GameMode.GetGameMode() == GameMode.M_LAB_STORY);
 		SetTutorialStage2(GameSave.GetTutorialProgress());
 	}
 

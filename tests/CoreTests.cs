@@ -19,7 +19,15 @@ public class CoreTests : IDisposable
         PlayerMoney.LoadMoney(60, 5);
         GameSave.gameData.m_upgrades[3] = 2;
         GameSave.gameData.m_objects.Add(new ObjectType { type = 10, pos = new SerializableVector3(1, 2, 0), rotationSpeed = -180f });
+        GameSave.SetOpenSkins(new System.Collections.Generic.List<int> { 0, 2 });
+        GameSave.SetOpenHats(new System.Collections.Generic.List<int> { 1 });
+        GameSave.SetCurrentSkin(2);
+        GameSave.SetCurrentHat(1);
+        GameSave.IncFatalityCounter(5);
+        GameSave.OpenStoryWeapon(12);
+        int version = GameSave.gameData.m_version;
         GameSave.Save();
+        Assert.Equal(version + 1, GameSave.gameData.m_version);
 
         GameSave.gameData = new GameData();
         PlayerMoney.ResetMoney();
@@ -32,6 +40,14 @@ public class CoreTests : IDisposable
         Assert.Equal(10, saved.type);
         Assert.Equal(2f, saved.pos.y);
         Assert.Equal(-180f, saved.rotationSpeed);
+        Assert.Equal(new[] { 0, 2 }, GameSave.GetOpenSkins());
+        Assert.Equal(new[] { 1 }, GameSave.GetOpenHats());
+        Assert.Equal(2, GameSave.GetCurrentSkin());
+        Assert.Equal(1, GameSave.GetCurrentHat());
+        Assert.Equal(1, GameSave.GetFatalityCounter(5));
+        Assert.True(GameSave.gameData.m_openedWeaponsStory[12]);
+        Assert.Equal(version + 1, GameSave.gameData.m_version);
+        Assert.Equal(new[] { "gameSave0182.gd" }, Array.ConvertAll(Directory.GetFiles(m_data), Path.GetFileName));
     }
 
     [Fact]

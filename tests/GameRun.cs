@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Reflection;
 using System.Runtime.Loader;
 using Xunit;
@@ -33,11 +34,17 @@ public sealed class GameRun : IDisposable
 
     public static void Setting(string name, string value) { Environment.SetEnvironmentVariable(name, value); }
 
-    /// <summary>Runs the host on these commands (one a line, as standard input gives them) and returns what it printed.</summary>
-    public string Run(params string[] commands) { return Run(null, commands); }
+    public const string MENU = "Canvas/doors_holder/doors_mobile/doorLeft/mainMenuButtons/";
 
-    public string Run(Action<GameRun> beforeStart, params string[] commands)
+    /// <summary>The commands that enter a mode from the menu (play, sandbox or desert) and wait for the first ragdoll.</summary>
+    public static string[] Enter(string button) { return new[] { "frames 3", "click " + MENU + button, "frames 40" }; }
+
+    /// <summary>Runs the host on these commands (one a line, as standard input gives them; lists of them flattened) and returns what it printed.</summary>
+    public string Run(params object[] commands) { return Run(null, commands); }
+
+    public string Run(Action<GameRun> beforeStart, params object[] items)
     {
+        string[] commands = items.SelectMany(i => i as string[] ?? new[] { (string)i }).ToArray();
         Setting("GAME_DATA_PATH", DataPath);
         m_context = new Context();
         using (m_context.EnterContextualReflection())
