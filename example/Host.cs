@@ -107,13 +107,21 @@ public static class Host
         return true;
     }
 
-    /// <summary>A path: a root object's name, then children by name ("Canvas/IngameGUI/start").</summary>
+    /// <summary>A path: a root object's name, then children by name ("Canvas/IngameGUI/start"); NAME[N] is the
+    /// N-th (from 0) of several with that name.</summary>
     public static GameObject Find(string path)
     {
-        string[] parts = path.Split(new[] { '/' }, 2);
-        GameObject root = Player.Roots().Where(r => r.name == parts[0]).OrderBy(r => r.activeSelf ? 0 : 1).FirstOrDefault();
-        Transform t = root == null ? null : parts.Length > 1 ? root.transform.Find(parts[1]) : root.transform;
-        if (t == null) throw new ArgumentException("no object at " + path);
+        IEnumerable<Transform> level = Player.Roots().OrderBy(r => r.activeSelf ? 0 : 1).Select(r => r.transform);
+        Transform t = null;
+        foreach (string part in path.Split('/'))
+        {
+            int at = part.EndsWith("]") ? part.LastIndexOf('[') : -1;
+            string name = at < 0 ? part : part.Substring(0, at);
+            int index = at < 0 ? 0 : int.Parse(part.Substring(at + 1, part.Length - at - 2));
+            t = level.Where(c => c.gameObject.name == name).ElementAtOrDefault(index);
+            if (t == null) throw new ArgumentException("no object at " + path);
+            level = t.Cast<Transform>();
+        }
         return t.gameObject;
     }
 
@@ -170,6 +178,7 @@ public static class Host
     {
         if (o == null) return "null";
         if (o is GameObject go) return PathOf(go.transform);
+        if (o is Component c) return PathOf(c.transform);
         if (o is string s) return s;
         if (o is IEnumerable e) return "[" + string.Join(", ", e.Cast<object>().Select(Describe)) + "]";
         return System.Convert.ToString(o, CultureInfo.InvariantCulture);

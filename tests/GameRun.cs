@@ -44,7 +44,7 @@ public sealed class GameRun : IDisposable
 
     public string Run(Action<GameRun> beforeStart, params object[] items)
     {
-        string[] commands = items.SelectMany(i => i as string[] ?? new[] { (string)i }).ToArray();
+        string[] commands = Flatten(items).ToArray();
         Setting("GAME_DATA_PATH", DataPath);
         m_context = new Context();
         using (m_context.EnterContextualReflection())
@@ -56,6 +56,11 @@ public sealed class GameRun : IDisposable
             host.GetType("Host").GetMethod("Run").Invoke(null, new object[] { new StringReader(string.Join("\n", commands)), output });
             return output.ToString();
         }
+    }
+
+    static System.Collections.Generic.IEnumerable<string> Flatten(object[] items)
+    {
+        return items.SelectMany(i => i is object[] list ? Flatten(list) : i is string[] lines ? lines : new[] { (string)i });
     }
 
     /// <summary>Sets a static field of the engine stand-in (the test's own call).</summary>
