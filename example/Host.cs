@@ -145,10 +145,12 @@ public static class Host
         MethodInfo method = type.GetMethods(flags).FirstOrDefault(m => m.Name == w[3]
             && args.Length <= m.GetParameters().Length
             && m.GetParameters().Skip(args.Length).All(p => p.IsOptional));
-        FieldInfo field = type.GetField(w[3], flags);
-        if (method == null && field != null && args.Length == 0)
+        FieldInfo field = type.GetField(w[3], flags) ?? type.GetField(w[3], flags & ~BindingFlags.Public | BindingFlags.NonPublic);
+        if (method == null && field != null && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
         {
-            output.WriteLine("=> " + Describe(field.GetValue(target)));
+            // A field is read, or set as the inspector would set it.
+            if (args.Length == 1) field.SetValue(target, Convert(args[0], field.FieldType));
+            else output.WriteLine("=> " + Describe(field.GetValue(target)));
             return;
         }
         if (method == null) throw new ArgumentException("no method " + w[2] + "." + w[3] + " for " + args.Length + " arguments");

@@ -276,6 +276,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 		Destroy(m_recordGUI);
 		m_recordGUI = null;
 		m_recordGUIWasDeleted = true;
+		Localization.Instance.OnChangeLang -= TextUpdate;
 		UISounds.PlayGuiButton();
 		GameSave.SetDesertFirstStart(false);
 	}
@@ -291,8 +292,8 @@ public class DestroyerModeRecords : MonoBehaviour {
 		m_recordGUI.transform.SetSiblingIndex(1);
 
 		FillRecordGUI();
-		// The handler is added every time a panel is created, and OnDestroy removes only one of
-		// them, so repeated throws stack extra TextUpdate calls on language change.
+		// The handler is added every time a panel is created; DestroyRecordGUI removes it with the
+		// panel, and OnDestroy with an open one.
 		Localization.Instance.OnChangeLang += TextUpdate;
 		TextUpdate();
 
