@@ -162,7 +162,7 @@ public static class Host
 
     static object Convert(string s, Type t)
     {
-        if (t == typeof(string)) return s;
+        if (t == typeof(string)) return s.StartsWith("@") ? File.ReadAllText(Path.Combine(Application.persistentDataPath, s.Substring(1))) : s;
         if (t == typeof(int)) return int.Parse(s, CultureInfo.InvariantCulture);
         if (t == typeof(float)) return F(s);
         if (t == typeof(bool)) return bool.Parse(s);
