@@ -90,7 +90,9 @@ public static class Host
                 break;
             case "send":
                 object arg = w.Count > 3 ? Find(w[3]).GetComponent<Collider2D>() : null;
-                Find(w[1]).SendMessage(w[2], arg);
+                GameObject receiver = Find(w[1]);
+                foreach (Component c in receiver.GetComponents<Component>()) Refuse(c.GetType(), w[2]);
+                receiver.SendMessage(w[2], arg);
                 break;
             case "call":
                 Call(w, output);
@@ -135,9 +137,20 @@ public static class Host
         throw new ArgumentException("no type " + name);
     }
 
+    // The full version, unlocked premium weapons and starts come only through the game's own paths
+    // (a purchase, a finished ad, a share): the host does not reach what grants them.
+    static readonly string[] GRANTS = { "GameSave.SaveBoughtFullVersion", "Game.AddFullStartsAfterAdsSucces", "Game.CompletePurchase",
+        "IAPManager.ProcessPurchase", "LockWeaponForMobile.Lock", "PlayerPrefs.SetInt", "PlayerPrefs.SetString" };
+
+    static void Refuse(Type type, string member)
+    {
+        if (Array.IndexOf(GRANTS, type.Name + "." + member) >= 0) throw new ArgumentException(type.Name + "." + member + " is the game's own to call");
+    }
+
     static void Call(List<string> w, TextWriter output)
     {
         Type type = FindType(w[2]);
+        Refuse(type, w[3]);
         object target = w[1] == "-" ? null : type == typeof(GameObject) ? Find(w[1]) : (object)Find(w[1]).GetComponent(type);
         if (w[1] != "-" && target == null) throw new ArgumentException(w[1] + " has no " + w[2]);
         string[] args = w.Skip(4).ToArray();

@@ -1,6 +1,6 @@
 // Stand-in for Unity IAP (UnityEngine.Purchasing), not the real store: Initialize hands the
 // listener a controller with the products that the builder added, none owned. The store answers
-// unpaid: a purchase ends in OnPurchaseFailed. Only a test's own call (StoreApproves = true) makes
+// unpaid: a purchase ends in OnPurchaseFailed. Only a test's own call (the internal StoreApproves) makes
 // it approve; then ProcessPurchase runs and the product has a receipt. Restoring answers false.
 using System;
 using System.Collections;
@@ -125,7 +125,7 @@ namespace UnityEngine.Purchasing
     public static class UnityPurchasing
     {
         /// <summary>The store's answer to a purchase. Unpaid unless a test sets it.</summary>
-        public static bool StoreApproves;
+        internal static bool StoreApproves;
 
         class Store : IStoreController, IExtensionProvider, IAppleExtensions
         {

@@ -21,8 +21,10 @@ public class FreeVersionTests
     public void StartWithPremiumWeaponsSpendsOneStart()
     {
         using GameRun game = new GameRun();
-        string output = game.Run(GameRun.Enter("play"), "show", "call - Game AddFullStartsAfterAdsSucces", PREMIUM_START, "show", "quit");
+        string output = game.Run(GameRun.Enter("play"), "show", "call - Game AddFullStartsAfterAdsSucces", PREMIUM, "click \"Canvas/endStartsDialog(Clone)/shareHolder/share\"",
+            "frames 2", "click Canvas/IngameGUI/start", "frames 1", "show", "quit");
         string[] shows = output.Split("GameBackground/countStarts/count: ");
+        Assert.Contains("error: Game.AddFullStartsAfterAdsSucces is the game's own to call", output);
         Assert.StartsWith("0\n", shows[1]);
         Assert.StartsWith("2\n", shows[2]);
         Assert.Contains("countStarts\t2", File.ReadAllText(game.File("PlayerPrefs.txt")));

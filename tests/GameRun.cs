@@ -66,7 +66,7 @@ public sealed class GameRun : IDisposable
     /// <summary>Sets a static field of the engine stand-in (the test's own call).</summary>
     public void SetStatic(string type, string field, object value)
     {
-        Engine.GetType(type).GetField(field).SetValue(null, value);
+        Engine.GetType(type).GetField(field, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public).SetValue(null, value);
     }
 
     public string File(string name) { return Path.Combine(DataPath, name); }
