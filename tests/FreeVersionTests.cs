@@ -9,9 +9,7 @@ public class FreeVersionTests
     // A pair of premium weapons (teleports by default) on the grid, then the start button.
     static object[] Premium(int type = 8)
     {
-        return new object[] { "click Canvas/BuildingGUI_mobile/weapons/weapon_" + type,
-            "mouse -4 0 move", "mouse -4 0 down", "mouse -4 0 up", "mouse 4 0 move", "mouse 4 0 down", "mouse 4 0 up",
-            "click Canvas/IngameGUI/start", "frames 1" };
+        return new object[] { GameRun.Pair(type, -4), "click Canvas/IngameGUI/start", "frames 1" };
     }
     static readonly object[] PREMIUM = Premium();
     static readonly object[] PREMIUM_START = { GameRun.Enter("play"), PREMIUM };

@@ -36,6 +36,27 @@ public sealed class GameRun : IDisposable
 
     public const string MENU = "Canvas/doors_holder/doors_mobile/doorLeft/mainMenuButtons/";
 
+    public const string WEAPON = "click Canvas/BuildingGUI_mobile/weapons/weapon_";
+
+    /// <summary>A player's press at a point of the room, in world units.</summary>
+    public static string[] Press(float x, float y)
+    {
+        string at = " " + x + " " + y;
+        return new[] { "mouse" + at + " move", "mouse" + at + " down", "mouse" + at + " up" };
+    }
+
+    /// <summary>A weapon of TYPE placed at (X, Y); the next one that follows the pointer is deleted.</summary>
+    public static object[] Place(int type, float x, float y)
+    {
+        return new object[] { WEAPON + type, Press(x, y), "click Canvas/BuildingGUI_mobile/delete", "frames 1" };
+    }
+
+    /// <summary>A weapon of TYPE placed at (X, 0) and its partner at (X + 2, 0).</summary>
+    public static object[] Pair(int type, float x)
+    {
+        return new object[] { WEAPON + type, Press(x, 0), Press(x + 2, 0) };
+    }
+
     /// <summary>The commands that enter a mode from the menu (play, sandbox or desert) and wait for the first ragdoll.</summary>
     public static string[] Enter(string button) { return new[] { "frames 3", "click " + MENU + button, "frames 40" }; }
 

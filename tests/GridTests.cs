@@ -3,14 +3,10 @@ using Xunit;
 /// <summary>Building on the grid: placing, refusing, picking up, deleting, pairs and variants, premium weapons.</summary>
 public class GridTests
 {
-    const string W = "click Canvas/BuildingGUI_mobile/weapons/weapon_";
+    const string W = GameRun.WEAPON;
     const string GRID = "call PlacementGrid PlacementGrid ";
 
-    static string[] Press(float x, float y)
-    {
-        string at = " " + x + " " + y;
-        return new[] { "mouse" + at + " move", "mouse" + at + " down", "mouse" + at + " up" };
-    }
+    static string[] Press(float x, float y) { return GameRun.Press(x, y); }
 
     static string Run(params object[] commands)
     {
@@ -41,8 +37,7 @@ public class GridTests
     [Fact]
     public void PairsComeWithTheirPartnerAtOneCost()
     {
-        string output = Run("call - PlayerMoney LoadMoney 500 0", W + "13", Press(-4, 0), Press(-2, 0),
-            W + "34", Press(0, 0), Press(2, 0), GRID + "GetPlacedObjects",
+        string output = Run("call - PlayerMoney LoadMoney 500 0", GameRun.Pair(13, -4), GameRun.Pair(34, 0), GRID + "GetPlacedObjects",
             "call PlacementGrid/tesla Tesla connectedLightning", "call PlacementGrid/minilaser[1] MiniLaser connectedLaser",
             "call - PlayerMoney GetDollars", "call - LightningManager needLightning", "call - MiniLaserManager needLaser");
         Assert.Contains("=> [PlacementGrid/tesla, PlacementGrid/tesla, PlacementGrid/minilaser, PlacementGrid/minilaser]\n" +

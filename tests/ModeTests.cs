@@ -6,13 +6,8 @@ using Xunit;
 public class ModeTests
 {
     const string MENU = GameRun.MENU;
-    const string WEAPONS = "click Canvas/BuildingGUI_mobile/weapons/weapon_";
 
-    static string[] Place(int type, float x, float y)
-    {
-        string at = " " + x + " " + y;
-        return new[] { WEAPONS + type, "mouse" + at + " move", "mouse" + at + " down", "mouse" + at + " up", "click Canvas/BuildingGUI_mobile/delete" };
-    }
+    static object[] Place(int type, float x, float y) { return GameRun.Place(type, x, y); }
 
     [Fact]
     public void StoryBringsBackTheSavedLayoutUpgradesTutorialAndRecord()

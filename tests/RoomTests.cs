@@ -4,14 +4,7 @@ using Xunit;
 /// <summary>Rooms: saved, listed, loaded, priced, deleted, shared to and taken from the workshop.</summary>
 public class RoomTests
 {
-    const string W = "click Canvas/BuildingGUI_mobile/weapons/weapon_";
-
-    static object[] Place(int type, float x)
-    {
-        string at = " " + x + " 0";
-        return new object[] { W + type, "mouse" + at + " move", "mouse" + at + " down", "mouse" + at + " up",
-            "click Canvas/BuildingGUI_mobile/delete", "frames 1" };
-    }
+    static object[] Place(int type, float x) { return GameRun.Place(type, x, 0); }
 
     [Fact]
     public void RoomIsSavedListedLoadedPricedSharedSubscribedAndDeleted()
@@ -32,17 +25,11 @@ public class RoomTests
         Assert.False(File.Exists(room));
     }
 
-    static object[] Pair(int type, float x)
-    {
-        return new object[] { W + type, "mouse " + x + " 0 move", "mouse " + x + " 0 down", "mouse " + x + " 0 up",
-            "mouse " + (x + 2) + " 0 move", "mouse " + (x + 2) + " 0 down", "mouse " + (x + 2) + " 0 up" };
-    }
-
     [Fact]
     public void LoadingARoomChargesEachPairOnce()
     {
         using GameRun game = new GameRun();
-        string output = game.Run(GameRun.Enter("play"), "call - PlayerMoney LoadMoney 500 0", Pair(8, -6), Pair(13, -2), Pair(34, 2),
+        string output = game.Run(GameRun.Enter("play"), "call - PlayerMoney LoadMoney 500 0", GameRun.Pair(8, -6), GameRun.Pair(13, -2), GameRun.Pair(34, 2),
             "call - GameSave SaveRoom pairs PlacementGrid", "call PlacementGrid PlacementGrid DoCLearAllSilent", "call - PlayerMoney LoadMoney 500 0",
             "call - GameSave LoadRoom " + game.File("pairs.room"), "call PlacementGrid PlacementGrid GetObjects", "call - PlayerMoney GetDollars", "quit");
         // Teleport 25, Tesla 25 and mini laser 30: the second of each pair comes free.
