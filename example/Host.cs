@@ -140,7 +140,7 @@ public static class Host
     // The full version, unlocked premium weapons and starts come only through the game's own paths
     // (a purchase, a finished ad, a share): the host does not reach what grants them.
     static readonly string[] GRANTS = { "GameSave.SaveBoughtFullVersion", "Game.AddFullStartsAfterAdsSucces", "Game.CompletePurchase",
-        "IAPManager.ProcessPurchase", "LockWeaponForMobile.Lock", "PlayerPrefs.SetInt", "PlayerPrefs.SetString" };
+        "IAPManager.ProcessPurchase", "LockWeaponForMobile.Lock", "PlayerPrefs.SetInt" };
 
     static void Refuse(Type type, string member)
     {

@@ -8,7 +8,6 @@ public class ControllerIcons : MonoBehaviour {
 	static ControllerIcons m_instance = null;
 
 	readonly Dictionary<int, GameObject> m_shown = new Dictionary<int, GameObject>();
-	bool m_inited = false;
 
 	public static ControllerIcons instance{
 		get{
@@ -22,7 +21,6 @@ public class ControllerIcons : MonoBehaviour {
 
 	public void Init(){
 		HideAllIcons();
-		m_inited = true;
 	}
 
 	public void ShowIcon(int button, string side, GameObject target, Vector2 offset){
@@ -31,11 +29,5 @@ public class ControllerIcons : MonoBehaviour {
 
 	public void HideAllIcons(){
 		m_shown.Clear();
-	}
-
-	public int shownCount{
-		get{
-			return m_shown.Count;
-		}
 	}
 }

@@ -26,10 +26,6 @@ public class PlayerMoney {
 		m_dollars -= val;
 	}
 
-	public static void IncEuros(int val){
-		m_euros += val;
-	}
-
 	public static void ZeroEuros(){
 		m_euros = 0;
 	}

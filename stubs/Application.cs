@@ -17,12 +17,10 @@ namespace UnityEngine
         public static float timeScale = 1f;
         public static float time { get; private set; }
         public static float deltaTime { get { return timeScale / Application.targetFrameRate; } }
-        public static float unscaledDeltaTime { get { return 1f / Application.targetFrameRate; } }
-        public static float fixedDeltaTime { get { return deltaTime; } }
         internal static void Advance() { time += deltaTime; }
     }
 
-    public enum RuntimePlatform { OSXEditor, OSXPlayer, WindowsPlayer, WindowsEditor, IPhonePlayer, Android, LinuxPlayer }
+    public enum RuntimePlatform { OSXPlayer, IPhonePlayer, Android }
 
     public enum SystemLanguage
     {
@@ -118,9 +116,6 @@ namespace UnityEngine
             return s_values.TryGetValue(key, out string v) && int.TryParse(v, out int i) ? i : defaultValue;
         }
         public static void SetInt(string key, int value) { s_values[key] = value.ToString(CultureInfo.InvariantCulture); }
-        public static string GetString(string key, string defaultValue = "") { return s_values.TryGetValue(key, out string v) ? v : defaultValue; }
-        public static void SetString(string key, string value) { s_values[key] = value; }
-        public static bool HasKey(string key) { return s_values.ContainsKey(key); }
     }
 
     public class TextAsset : Object
@@ -205,10 +200,9 @@ namespace UnityEngine
         public static Vector3 mousePosition;
         public static bool mouseButton;
         public static bool GetKey(string name) { return name == "mouse 0" && mouseButton; }
-        public static bool GetMouseButton(int button) { return button == 0 && mouseButton; }
     }
 
-    public enum TextAnchor { UpperLeft, UpperCenter, UpperRight, MiddleLeft, MiddleCenter, MiddleRight, LowerLeft, LowerCenter, LowerRight }
+    public enum TextAnchor { UpperLeft, LowerRight }
 }
 
 namespace UnityEngine.SceneManagement

@@ -19,14 +19,6 @@ namespace UnityEngine
             get { return m_aspect > 0 ? m_aspect : (float)Screen.width / Screen.height; }
             set { m_aspect = value; }
         }
-        public static Camera main
-        {
-            get
-            {
-                GameObject go = GameObject.Find("Main Camera");
-                return go != null ? go.GetComponent<Camera>() : null;
-            }
-        }
     }
 
     public class Canvas : Behaviour
@@ -37,7 +29,6 @@ namespace UnityEngine
     public class Material : Object
     {
         public Color color = Color.white;
-        public Material() { }
         public Material(string name) { this.name = name; }
     }
 
@@ -59,15 +50,8 @@ namespace UnityEngine
     public class Rigidbody2D : Component
     {
         public Vector2 velocity;
-        public float angularVelocity;
         public float gravityScale = 1f;
         public bool isKinematic;
-        public Vector2 position
-        {
-            get { return transform.position; }
-            set { transform.position = new Vector3(value.x, value.y, transform.position.z); }
-        }
-        public void AddForce(Vector2 force) { velocity += force; }
     }
 
     public class Collider2D : Behaviour
@@ -82,7 +66,7 @@ namespace UnityEngine
 
     public class BoxCollider2D : Collider2D
     {
-        public Vector2 size = Vector2.one;
+        public Vector2 size = new Vector2(1, 1);
         public override Bounds bounds
         {
             get
@@ -169,9 +153,7 @@ namespace UnityEngine
         readonly List<string> triggers = new List<string>();
         readonly Dictionary<string, bool> bools = new Dictionary<string, bool>();
         public void SetTrigger(string name) { triggers.Add(name); }
-        public void ResetTrigger(string name) { triggers.Remove(name); }
         public List<string> Triggered() { return triggers; }
         public void SetBool(string name, bool value) { bools[name] = value; }
-        public bool GetBool(string name) { return bools.TryGetValue(name, out bool v) && v; }
     }
 }

@@ -84,9 +84,6 @@ namespace UnityEngine
         Transform m_transform;
 
         public string tag = "Untagged";
-        public int layer;
-
-        public GameObject() : this("New Game Object") { }
 
         public GameObject(string name)
         {
@@ -220,7 +217,6 @@ namespace UnityEngine
                     Player.Invoke(this, value ? "OnEnable" : "OnDisable", null);
             }
         }
-        public bool isActiveAndEnabled { get { return m_enabled && gameObject.activeInHierarchy; } }
     }
 
     public class Coroutine
@@ -258,13 +254,6 @@ namespace UnityEngine
         {
             foreach (Coroutine co in m_coroutines) co.m_done = true;
             m_coroutines.Clear();
-        }
-
-        public void StopCoroutine(Coroutine co)
-        {
-            if (co == null) return;
-            co.m_done = true;
-            m_coroutines.Remove(co);
         }
 
         public static void print(object message) { Debug.Log(message); }

@@ -318,7 +318,6 @@ namespace UnityEngine
             GameObject copy = new GameObject(source.name);
             copy.m_activeSelf = source.m_activeSelf;
             copy.tag = source.tag;
-            copy.layer = source.layer;
             map[source] = copy;
             Transform st = source.transform, ct = copy.transform;
             map[st] = ct;

@@ -117,17 +117,10 @@ namespace UnityEngine
             list.Remove(this);
             list.Insert(System.Math.Min(System.Math.Max(index, 0), list.Count), this);
         }
-
-        public int GetSiblingIndex() { return m_parent == null ? 0 : m_parent.m_children.IndexOf(this); }
     }
 
     public class RectTransform : Transform
     {
         public Vector2 sizeDelta;
-        public Vector2 anchoredPosition
-        {
-            get { return localPosition; }
-            set { localPosition = new Vector3(value.x, value.y, localPosition.z); }
-        }
     }
 }

@@ -106,7 +106,6 @@ namespace UnityEngine.UI
 
     public class Image : Graphic
     {
-        public float fillAmount = 1f;
     }
 
     public class Selectable : Behaviour
