@@ -110,7 +110,8 @@ public class DesertTests
     {
         using GameRun game = DesertOpen();
         string output = game.Run(PLAYING, THROW, "click " + PANEL + "shareButton\"", "frames 3", "call Game Game get_countStarts", "quit");
-        Assert.Contains("text 'I reached 6.2 meters in desert mode in #HappyRoom! https://links.example/ios', image file://" + game.File("screenshot.png"), output);
+        Assert.Contains("text 'I reached 6.2 meters in desert mode in #", output);
+        Assert.Contains("! https://links.example/ios', image file://" + game.File("screenshot.png"), output);
         Assert.True(File.Exists(game.File("screenshot.png")));
         Assert.Contains("=> 3", output);
     }

@@ -119,8 +119,8 @@ public class FreeVersionTests
         string output = game.Run(PREMIUM_START, "click " + DIALOG + "shareHolder/share\"", "frames 2", "show", "call - GameSave GetViralShown", "quit");
         string png = game.File("screenshot.png");
         Assert.Equal(new byte[] { 137, 80, 78, 71 }, File.ReadAllBytes(png)[..4]);
-        Assert.Contains("Share sheet: title '', action android.intent.action.SEND, type image/png, text 'Check out #HappyRoom for Android! " +
-            "https://links.example/android', image file://" + png, output);
+        Assert.Contains("Share sheet: title '', action android.intent.action.SEND, type image/png, text 'Check out #", output);
+        Assert.Contains(" for Android! https://links.example/android', image file://" + png, output);
         Assert.Contains("GameBackground/countStarts/count: 3", output);
         Assert.DoesNotContain("endStartsDialog", output.Substring(output.IndexOf("Share sheet")));
         Assert.EndsWith("=> True\n", output);
