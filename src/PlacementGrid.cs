@@ -146,17 +146,21 @@ public class PlacementGrid : MonoBehaviour {
 		}
 	}
 
+	/// <summary>
+	/// A new weapon under the pointer, as its button gives it; once placed, another one follows.
+	/// </summary>
 	public GameObject CreateObjectInMousePos(int type){
 		if(m_currObject != null){
 			DeleteCurrObject();
 		}
-		GameObject pref = m_weaponPrefabs[type];
-		Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f);
-		GameObject obj = CreateObject(type, pref.transform.rotation, pos, true, false, pref.GetComponent<GridElement>().GetMyPlacementMode(), Vector3.zero, pref.GetComponent<BaseWeapon>().m_rotationSpeed);
+		GameObject obj = CreateSecondPart(type);
 		m_createNewAfterPlace = true;
 		return obj;
 	}
 
+	/// <summary>
+	/// A weapon under the pointer with its prefab's placement, rotation and spin.
+	/// </summary>
 	GameObject CreateSecondPart(int type){
 		Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f);
 		GameObject pref = m_weaponPrefabs[type];
