@@ -19,18 +19,12 @@ namespace UnityEngine
         static readonly Dictionary<(Type, string), MethodInfo> s_methods = new Dictionary<(Type, string), MethodInfo>();
         static int s_defer;
         static string s_sceneToLoad;
-        static string s_activeScene = "";
 
         /// <summary>While true, new GameObjects are assets (prefabs): never found, updated or awoken.</summary>
-        public static bool BuildingAsset;
+        internal static bool BuildingAsset;
         public static bool HasQuit { get; private set; }
-        public static int FrameCount { get; private set; }
-        /// <summary>Exceptions thrown by scripts; like Unity, they are logged and the frame goes on.</summary>
-        public static readonly List<Exception> Errors = new List<Exception>();
+        static int FrameCount;
         public static TextWriter Log = Console.Out;
-        public static Action<string> OnScreenshot;
-
-        public static string ActiveScene { get { return s_activeScene; } }
 
         public static void RegisterScene(string name, Action build) { s_scenes[name] = build; }
 
@@ -92,7 +86,6 @@ namespace UnityEngine
         {
             if (!s_scenes.TryGetValue(name, out Action build))
                 throw new ArgumentException("Scene '" + name + "' is not registered by the host");
-            s_activeScene = name;
             s_defer++;
             try { build(); }
             finally { s_defer--; }
@@ -264,9 +257,9 @@ namespace UnityEngine
             return null;
         }
 
+        /// <summary>Like Unity, an exception thrown by a script is logged and the frame goes on.</summary>
         internal static void Report(Exception e)
         {
-            Errors.Add(e);
             Log.WriteLine("Exception: " + e.GetType().Name + ": " + e.Message + "\n" + e.StackTrace);
         }
 
