@@ -23,7 +23,6 @@ public class GUIManager : MonoBehaviour {
 	GameObject m_grid;
 	Text m_damageStats;
 	int m_rounds = 0;
-	int m_currentGUI = 0;
 	bool m_inited = false;
 
 	public static GUIManager instance{
@@ -60,15 +59,8 @@ public class GUIManager : MonoBehaviour {
 	}
 
 	public void ShowGUI(int gui){
-		m_currentGUI = gui;
 		m_buildingGUI.gameObject.SetActive(gui == GUI_BUILDING);
 		m_ingameGUI.Show(gui == GUI_BUILDING);
-	}
-
-	public int currentGUI{
-		get{
-			return m_currentGUI;
-		}
 	}
 
 	public void ShowGrid(){
