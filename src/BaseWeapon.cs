@@ -12,6 +12,10 @@ public class BaseWeapon : MonoBehaviour {
 
 	public float m_rotationSpeed = 0f;
 	public int m_cost = 10;
+	/// <summary>
+	/// The other part of a pair (Tesla, mini laser), or null while it stands alone.
+	/// </summary>
+	public BaseWeapon m_partner = null;
 
 	bool m_needCharge = false;
 	bool m_isPlaying = false;

@@ -18,10 +18,7 @@ public class BuildingGUI : MonoBehaviour {
 		m_dollars = transform.Find("dollars").GetComponent<Text>();
 		m_euros = transform.Find("euros").GetComponent<Text>();
 		for(int type = 0; type < GameSave.A_Top; type ++){
-			Button button = GetWeaponButton(type);
-			if(button != null && !m_allOpen){
-				button.interactable = System.Array.IndexOf(m_storyStartWeapons, type) >= 0 || GameSave.gameData.m_openedWeaponsStory[type];
-			}
+			EnableButton(type);
 		}
 	}
 
@@ -41,6 +38,16 @@ public class BuildingGUI : MonoBehaviour {
 			Text counter = button.Find("counter").GetComponent<Text>();
 			counter.text = WeaponsCounter.Get(type).ToString();
 			counter.color = highlight ? Color.yellow : Color.white;
+		}
+	}
+
+	/// <summary>
+	/// The button of TYPE can be pressed if the weapon is open in this mode.
+	/// </summary>
+	public void EnableButton(int type){
+		Button button = GetWeaponButton(type);
+		if(button != null){
+			button.interactable = m_allOpen || System.Array.IndexOf(m_storyStartWeapons, type) >= 0 || GameSave.gameData.m_openedWeaponsStory[type];
 		}
 	}
 
@@ -66,10 +73,7 @@ public class BuildingGUI : MonoBehaviour {
 	public void OpenAllWeapons(){
 		m_allOpen = true;
 		for(int type = 0; type < GameSave.A_Top; type ++){
-			Button button = GetWeaponButton(type);
-			if(button != null){
-				button.interactable = true;
-			}
+			EnableButton(type);
 		}
 	}
 

@@ -6,12 +6,6 @@ using UnityEngine;
 public class LightningManager : MonoBehaviour {
 
 	public static bool needLightning(){
-		foreach(GameObject obj in Game.instance.placementGrid.GetObjects()){
-			Tesla tesla = obj.GetComponent<Tesla>();
-			if(tesla != null && tesla.connectedLightning == null){
-				return true;
-			}
-		}
-		return false;
+		return Game.instance.placementGrid.GetLonePart(PlacementGrid.TESLA) != null;
 	}
 }

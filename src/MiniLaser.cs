@@ -4,5 +4,9 @@ using UnityEngine;
 /// A mini laser; it works in pairs, the beam running to its connected partner.
 /// </summary>
 public class MiniLaser : BaseWeapon {
-	public MiniLaser connectedLaser = null;
+	public MiniLaser connectedLaser{
+		get{
+			return (MiniLaser)m_partner;
+		}
+	}
 }

@@ -6,12 +6,6 @@ using UnityEngine;
 public class MiniLaserManager : MonoBehaviour {
 
 	public static bool needLaser(){
-		foreach(GameObject obj in Game.instance.placementGrid.GetObjects()){
-			MiniLaser laser = obj.GetComponent<MiniLaser>();
-			if(laser != null && laser.connectedLaser == null){
-				return true;
-			}
-		}
-		return false;
+		return Game.instance.placementGrid.GetLonePart(PlacementGrid.MINI_LASER) != null;
 	}
 }

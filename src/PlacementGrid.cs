@@ -57,7 +57,11 @@ public class PlacementGrid : MonoBehaviour {
 
 		if(pressed){
 			if(m_currObject != null){
-				m_currObject.GetComponent<GridElement>().MouseDown(m_createNewAfterPlace);
+				GridElement placing = m_currObject.GetComponent<GridElement>();
+				placing.MouseDown(m_createNewAfterPlace);
+				if(placing.GetState() == GridElement.BUILDING_IDLE){
+					CountStanding(placing.gameObject, true);
+				}
 			} else {
 				GameObject weapon = GetWeaponAt(Input.mousePosition);
 				if(weapon != null){
@@ -109,9 +113,8 @@ public class PlacementGrid : MonoBehaviour {
 		BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
 		weapon.m_rotationSpeed = rotationSpeed;
 
-		ConnectPair(obj);
+		bool joined = JoinPair(type, weapon);
 		m_objects.Add(obj);
-		WeaponsCounter.Inc(type);
 		if(type == TELEPORT){
 			TeleportManager.instance.teleportCount ++;
 		}
@@ -120,30 +123,57 @@ public class PlacementGrid : MonoBehaviour {
 		}
 
 		if(moving){
-			weapon.needCharge = !charge;
+			// A part that joins one standing alone completes a pair that is paid for already.
+			weapon.needCharge = !charge && !joined;
 			SelectObject(obj, -1, false);
 		} else {
 			element.Init();
+			CountStanding(obj, true);
 		}
 		element.SetPlacementCollider();
 		return obj;
 	}
 
-	void ConnectPair(GameObject obj){
-		Tesla tesla = obj.GetComponent<Tesla>();
-		MiniLaser laser = obj.GetComponent<MiniLaser>();
-		foreach(GameObject other in m_objects){
-			if(tesla != null && other.GetComponent<Tesla>() != null && other.GetComponent<Tesla>().connectedLightning == null){
-				tesla.connectedLightning = other.GetComponent<Tesla>();
-				other.GetComponent<Tesla>().connectedLightning = tesla;
-				return;
-			}
-			if(laser != null && other.GetComponent<MiniLaser>() != null && other.GetComponent<MiniLaser>().connectedLaser == null){
-				laser.connectedLaser = other.GetComponent<MiniLaser>();
-				other.GetComponent<MiniLaser>().connectedLaser = laser;
-				return;
+	/// <summary>
+	/// Joins WEAPON to the part of its pair that stands alone, if there is one; a teleport joins
+	/// the odd one out. A pair costs one price.
+	/// </summary>
+	bool JoinPair(int type, BaseWeapon weapon){
+		if(type == TELEPORT){
+			return TeleportManager.instance.IsTeleportAvailable();
+		}
+		BaseWeapon lone = GetLonePart(type);
+		if(lone != null){
+			lone.m_partner = weapon;
+			weapon.m_partner = lone;
+		}
+		return lone != null;
+	}
+
+	/// <summary>
+	/// A Tesla or mini laser of TYPE without its partner, or null.
+	/// </summary>
+	public BaseWeapon GetLonePart(int type){
+		foreach(GameObject obj in m_objects){
+			BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
+			if((type == TESLA || type == MINI_LASER) && obj.GetComponent<GridElement>().GetWeaponType() == type && weapon.m_partner == null){
+				return weapon;
 			}
 		}
+		return null;
+	}
+
+	/// <summary>
+	/// OBJ starts or stops standing on the grid; its button's counter follows.
+	/// </summary>
+	void CountStanding(GameObject obj, bool standing){
+		int type = obj.GetComponent<GridElement>().GetWeaponType();
+		if(standing){
+			WeaponsCounter.Inc(type);
+		} else {
+			WeaponsCounter.Dec(type);
+		}
+		Game.instance.buildingGUI.ShowCounter(type, false);
 	}
 
 	/// <summary>
@@ -153,30 +183,35 @@ public class PlacementGrid : MonoBehaviour {
 		if(m_currObject != null){
 			DeleteCurrObject();
 		}
-		GameObject obj = CreateSecondPart(type);
+		GameObject obj = CreateSecondPart(type, false);
 		m_createNewAfterPlace = true;
 		return obj;
 	}
 
 	/// <summary>
-	/// A weapon under the pointer with its prefab's placement, rotation and spin.
+	/// A weapon under the pointer with its prefab's placement, rotation and spin. CHARGE: its cost
+	/// is charged now.
 	/// </summary>
-	GameObject CreateSecondPart(int type){
+	GameObject CreateSecondPart(int type, bool charge){
 		Vector3 pos = new Vector3(Input.mousePosition.x, Input.mousePosition.y, 0f);
 		GameObject pref = m_weaponPrefabs[type];
-		return CreateObject(type, pref.transform.rotation, pos, true, false, pref.GetComponent<GridElement>().GetMyPlacementMode(), Vector3.zero, pref.GetComponent<BaseWeapon>().m_rotationSpeed);
+		return CreateObject(type, pref.transform.rotation, pos, true, charge, pref.GetComponent<GridElement>().GetMyPlacementMode(), Vector3.zero, pref.GetComponent<BaseWeapon>().m_rotationSpeed);
 	}
 
+	/// <summary>
+	/// The second part of a pair. GridElement has just given back the first part's price, so the
+	/// pair's price is charged again with the second part.
+	/// </summary>
 	public void CreateTeleport(){
-		CreateSecondPart(TELEPORT);
+		CreateSecondPart(TELEPORT, true);
 	}
 
 	public void CreateLightning(){
-		CreateSecondPart(TESLA);
+		CreateSecondPart(TESLA, true);
 	}
 
 	public void CreateMinilaser(){
-		CreateSecondPart(MINI_LASER);
+		CreateSecondPart(MINI_LASER, true);
 	}
 
 	void CreateBarrelWithDirection(int direction){
@@ -233,6 +268,7 @@ public class PlacementGrid : MonoBehaviour {
 		element.SetState(GridElement.BUILDING_MOVING);
 		if(picked){
 			element.ShowSelection();
+			CountStanding(obj, false);
 		}
 	}
 
@@ -257,21 +293,24 @@ public class PlacementGrid : MonoBehaviour {
 
 	void RemoveObject(GameObject obj, bool refund){
 		int type = obj.GetComponent<GridElement>().GetWeaponType();
-		if(refund && !obj.GetComponent<BaseWeapon>().needCharge){
+		BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
+		// A pair's price is given back with the last of its parts.
+		bool last = type == TELEPORT ? TeleportManager.instance.IsTeleportAvailable() : weapon.m_partner == null;
+		if(refund && !weapon.needCharge && last){
 			PlayerMoney.IncDollars(GetCost(type));
 		}
 		m_objects.Remove(obj);
-		WeaponsCounter.Dec(type);
+		if(obj.GetComponent<GridElement>().GetState() == GridElement.BUILDING_IDLE){
+			CountStanding(obj, false);
+		}
+		if(WeaponsCounter.Get(type) == 0){
+			Game.instance.buildingGUI.EnableButton(type);
+		}
 		if(type == TELEPORT){
 			TeleportManager.instance.teleportCount --;
 		}
-		Tesla tesla = obj.GetComponent<Tesla>();
-		if(tesla != null && tesla.connectedLightning != null){
-			tesla.connectedLightning.connectedLightning = null;
-		}
-		MiniLaser laser = obj.GetComponent<MiniLaser>();
-		if(laser != null && laser.connectedLaser != null){
-			laser.connectedLaser.connectedLaser = null;
+		if(weapon.m_partner != null){
+			weapon.m_partner.m_partner = null;
 		}
 		if(obj == m_currObject){
 			m_currObject = null;

@@ -4,5 +4,9 @@ using UnityEngine;
 /// A Tesla coil; it works in pairs, lightning running to its connected partner.
 /// </summary>
 public class Tesla : BaseWeapon {
-	public Tesla connectedLightning = null;
+	public Tesla connectedLightning{
+		get{
+			return (Tesla)m_partner;
+		}
+	}
 }

@@ -1,3 +1,4 @@
+using System.Linq;
 using Xunit;
 
 /// <summary>Building on the grid: placing, refusing, picking up, deleting, pairs and variants, premium weapons.</summary>
@@ -38,10 +39,33 @@ public class GridTests
     public void PairsComeWithTheirPartnerAtOneCost()
     {
         string output = Run("call - PlayerMoney LoadMoney 500 0", GameRun.Pair(13, -4), GameRun.Pair(34, 0), GRID + "GetPlacedObjects",
-            "call PlacementGrid/tesla Tesla connectedLightning", "call PlacementGrid/minilaser[1] MiniLaser connectedLaser",
+            "call PlacementGrid/tesla Tesla get_connectedLightning", "call PlacementGrid/minilaser[1] MiniLaser get_connectedLaser",
             "call - PlayerMoney GetDollars", "call - LightningManager needLightning", "call - MiniLaserManager needLaser");
         Assert.Contains("=> [PlacementGrid/tesla, PlacementGrid/tesla, PlacementGrid/minilaser, PlacementGrid/minilaser]\n" +
             "=> PlacementGrid/tesla\n=> PlacementGrid/minilaser\n=> 445\n=> False\n=> False", output);
+    }
+
+    [Fact]
+    public void APairCostsOnePriceHoweverItsPartsAreDeleted()
+    {
+        const string DELETE = "click Canvas/BuildingGUI_mobile/delete", DOLLARS = "call - PlayerMoney GetDollars";
+        object[] replaceLoneTesla = { Press(-4, 0), Press(-4, 0), DELETE };
+        string output = Run("call - PlayerMoney LoadMoney 50 0", GameRun.Pair(8, 3), DOLLARS, Press(3, 0), DELETE, Press(5, 0), DELETE, DOLLARS,
+            W + "8", Press(3, 0), DELETE, DOLLARS, Press(3, 0), DELETE, DOLLARS, "show",
+            W + "13", Press(-4, 0), DELETE, DOLLARS, replaceLoneTesla, replaceLoneTesla, replaceLoneTesla, DOLLARS);
+        // A pair; both parts sold. A teleport whose twin is deleted while it follows the pointer; sold. A lone Tesla, re-placed three times.
+        Assert.Equal("25 50 25 50 25 25", string.Join(" ", output.Split('\n').Where(l => l.StartsWith("=> ")).Select(l => l.Substring(3))));
+        Assert.Contains("button Canvas/BuildingGUI_mobile/weapons/weapon_8\n", output);
+    }
+
+    [Fact]
+    public void DeletingTheBlockFreesItsButtonAndCountersCountTheStandingWeapons()
+    {
+        string output = Run(W + "11", Press(3, 3), Press(3, 3), "click Canvas/BuildingGUI_mobile/delete",
+            W + "0", Press(-2, 0), Press(0, 0), "click Canvas/BuildingGUI_mobile/delete", "show");
+        Assert.Contains("button Canvas/BuildingGUI_mobile/weapons/weapon_11\n", output);
+        Assert.Contains("Canvas/BuildingGUI_mobile/weapons/weapon_0/counter: 2\n", output);
+        Assert.Contains("Canvas/BuildingGUI_mobile/weapons/weapon_11/counter: 0\n", output);
     }
 
     [Fact]
