@@ -264,6 +264,8 @@ public class DestroyerModeRecords : MonoBehaviour {
 					CreateRecordGUI();
 					m_currentTimeToCreateRectordGUI = 0f;
 				}
+			} else {
+				m_currentTimeToCreateRectordGUI = 0f;
 			}
 		}
 	}
@@ -520,8 +522,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 
 			#region set Position/correct y//
 			if(m_currTopLine.activeSelf){
-				bodyPos.x = m_cameraTransform.transform.position.x;
-				m_currTopLine.transform.position = bodyPos;
+				m_currTopLine.transform.position = new Vector3(m_cameraTransform.transform.position.x, bodyPos.y, bodyPos.z);
 				m_currTopText.text = RecordToString(bodyPos.y - m_startRecPoint.y);
 				if(bodyPos.y > m_currentTop){
 					m_currentTop = bodyPos.y;
@@ -574,6 +575,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 			if(m_game.GetRagdoll() != null){
 				m_body = m_game.GetRagdoll().mainBody.gameObject;
 				m_bodyRigidbody = m_body.GetComponent<Rigidbody2D>();
+				m_prevAngle = m_body.transform.eulerAngles.z;
 			}
 
 		} else {

@@ -62,7 +62,7 @@ public class NativeShare : MonoBehaviour
         // Truncates to one decimal place: 123.47 gives 123.4.
         float dist = (int)(10.0f * DestroyerModeRecords.maxDistRecord) / 10.0f;
 
-        StartCoroutine(delayedShare(imagePath, "I reached " + dist + " meters in desert mode in #HappyRoom! https://links.example/ios"));
+        StartCoroutine(delayedShare(imagePath, "I reached " + dist + " meters in desert mode in #HappyRoom! https://links.example/android"));
 
         GameSave.SetViralShown();
         Game.AddFullStartsAfterAdsSucces();

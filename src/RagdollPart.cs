@@ -31,6 +31,21 @@ public class RagdollPart : MonoBehaviour {
 		}
 	}
 
+	// In desert mode the body's contacts end its flight, and leaving them starts it again.
+	void OnCollisionEnter2D(){
+		SetFlight(false);
+	}
+
+	void OnCollisionExit2D(){
+		SetFlight(true);
+	}
+
+	void SetFlight(bool flight){
+		if(m_ragdoll.mainBody == this && GameMode.GetGameMode() == GameMode.M_LAB_DESTROYER && DestroyerModeRecords.instance != null){
+			DestroyerModeRecords.instance.isFlight = flight;
+		}
+	}
+
 	void OnTriggerExit2D(Collider2D other){
 		if(other.gameObject.tag == "spikes"){
 			m_ragdoll.SetOnSpikes(false);

@@ -34,16 +34,18 @@ public class DesertTests
     public void ThrowKeepsItsRecordsAndTheWindFollowsTheSpeed()
     {
         using GameRun game = DesertOpen();
+        const string CONTACT = "send ragdoll/body OnCollision";
         string output = game.Run(PLAYING, "move ragdoll/body 0 5 0 10", "frames 5", "call - DesertSounds get_targetWindVolume",
             "call ragdoll/body Transform set_eulerAngles 0,0,300", "frames 1", "call ragdoll/body Transform set_eulerAngles 0,0,250", "frames 1",
             "call ragdoll/body Transform set_eulerAngles 0,0,200", "frames 1", "call ragdoll/body Transform set_eulerAngles 0,0,240", "frames 1",
+            CONTACT + "Enter2D walls/floor", "frames 30", CONTACT + "Exit2D walls/floor", "frames 3", CONTACT + "Enter2D walls/floor",
             "move ragdoll/body 0 0 0 0", "frames 95", "show", "quit");
         Assert.Contains("=> 0.0875\n", output);
         Assert.Contains(PANEL.Trim('"') + "stat/clockwise/center/Text: 100°", output);
         Assert.Contains(PANEL.Trim('"') + "stat/counterClockwise/center/Text: 40°", output);
         Assert.Contains(PANEL.Trim('"') + "stat/maxSpeed/center/Text: 9 m/s", output);
         Assert.Contains(PANEL.Trim('"') + "stat/height/center/Text: 1.4 m", output);
-        Assert.Contains(PANEL.Trim('"') + "stat/flightTime/center/Text: 3.3 s", output);
+        Assert.Contains(PANEL.Trim('"') + "stat/flightTime/center/Text: 0.5 s", output);
     }
 
     [Fact]
@@ -66,6 +68,22 @@ public class DesertTests
         output = game.Run("frames 3", "show", "call " + GameRun.MENU + "desert/icon/right GameObject get_activeSelf", "quit");
         Assert.Contains(GameRun.MENU + "desert/progress_txt: 6.2 m", output);
         Assert.EndsWith("=> True\n", output);
+    }
+
+    [Fact]
+    public void CurrentLineReadsTheBodyThePanelWaitsForThreeSecondsOfRestAndTurnsStartFromEachBody()
+    {
+        using GameRun game = DesertOpen();
+        // At rest 2 s, then a 1 s throw up and to the right, turned 60°; it lands and rests 2 s, then 1 s more. The next throw never turns.
+        string output = game.Run(PLAYING, "frames 60", "move ragdoll/body 11.6 6 0 5", "call ragdoll/body Transform set_eulerAngles 0,0,60",
+            "frames 30", "show", "move ragdoll/body 11.6 6 0 0", "frames 60", "show", "frames 35", "show", "click " + PANEL + "exitButton\"",
+            "click Canvas/IngameGUI/stop", "frames 50", "click Canvas/IngameGUI/start", "frames 129", "show", "quit");
+        // Each part holds the end of one show and the panel (a Canvas child ahead of the label) of the next.
+        string[] shows = output.Split("Canvas/BaseGUI/mode_label: DESERT");
+        Assert.Contains(RECORDS.Trim('"') + "currentRightPos/recordText(Clone): 2.4", shows[1]);
+        Assert.DoesNotContain("recordGUI", shows[1]);
+        Assert.Contains(PANEL.Trim('"') + "stat/counterClockwise/center/Text: 60°", shows[2]);
+        Assert.Contains(PANEL.Trim('"') + "stat/clockwise/center/Text: 0°", shows[3]);
     }
 
     [Fact]
@@ -111,7 +129,7 @@ public class DesertTests
         using GameRun game = DesertOpen();
         string output = game.Run(PLAYING, THROW, "click " + PANEL + "shareButton\"", "frames 3", "call Game Game get_countStarts", "quit");
         Assert.Contains("text 'I reached 6.2 meters in desert mode in #", output);
-        Assert.Contains("! https://links.example/ios', image file://" + game.File("screenshot.png"), output);
+        Assert.Contains("! https://links.example/android', image file://" + game.File("screenshot.png"), output);
         Assert.True(File.Exists(game.File("screenshot.png")));
         Assert.Contains("=> 3", output);
     }
