@@ -9,6 +9,7 @@ using System.Globalization;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Reflection.Emit;
 using System.Text;
 using UnityEngine;
 using UnityEngine.UI;
@@ -89,10 +90,14 @@ public static class Host
                 if (rb != null && w.Count >= 6) rb.velocity = new Vector2(F(w[4]), F(w[5]));
                 break;
             case "send":
-                object arg = w.Count > 3 ? Find(w[3]).GetComponent<Collider2D>() : null;
+                // What the physics or an animator delivers: a contact between two colliders, or an event of the receiver's clips.
                 GameObject receiver = Find(w[1]);
-                foreach (Component c in receiver.GetComponents<Component>()) Refuse(c.GetType(), w[2]);
-                receiver.SendMessage(w[2], arg);
+                Collider2D other = w.Count > 3 ? Find(w[3]).GetComponent<Collider2D>() : null;
+                bool contact = (w[2].StartsWith("OnTrigger") || w[2].StartsWith("OnCollision")) && other != null && receiver.GetComponent<Collider2D>() != null;
+                Animator animator = receiver.GetComponent<Animator>();
+                if (!contact && (animator == null || Array.IndexOf(animator.events, w[2]) < 0))
+                    throw new ArgumentException(w[2] + " is neither a contact nor an event of " + w[1] + "'s animator");
+                receiver.SendMessage(w[2], other);
                 break;
             case "call":
                 Call(w, output);
@@ -137,20 +142,74 @@ public static class Host
         throw new ArgumentException("no type " + name);
     }
 
-    // The full version, unlocked premium weapons and starts come only through the game's own paths
-    // (a purchase, a finished ad, a share): the host does not reach what grants them.
-    static readonly string[] GRANTS = { "GameSave.SaveBoughtFullVersion", "Game.AddFullStartsAfterAdsSucces", "Game.CompletePurchase",
-        "IAPManager.ProcessPurchase", "LockWeaponForMobile.Lock", "PlayerPrefs.SetInt" };
+    // A round past the free-start check, starts, the full version and unlocked weapons come only through the game's
+    // own buttons and the stand-ins' events (a purchase, a finished ad, a share): call reaches no method that leads to
+    // these, directly or through the game's calls and the coroutines that they start.
+    static readonly string[] GRANTS = { "Game.StartGame", "Game.StartAllWeapons", "BaseWeapon.PlayMode", "Game.AddFullStartsAfterAdsSucces",
+        "Game.CompletePurchase", "IAPManager.ProcessPurchase", "GameSave.SaveBoughtFullVersion", "LockWeaponForMobile.Lock" };
 
-    static void Refuse(Type type, string member)
+    static readonly Dictionary<short, OpCode> OPCODES = typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
+
+    static void Refuse(MethodInfo method)
     {
-        if (Array.IndexOf(GRANTS, type.Name + "." + member) >= 0) throw new ArgumentException(type.Name + "." + member + " is the game's own to call");
+        string name = method.DeclaringType.Name + "." + method.Name;
+        if (method.DeclaringType.Assembly == typeof(Player).Assembly && !EngineAllows(method))
+            throw new ArgumentException(name + " is the engine's own: call reads the engine's objects, moves bodies and sets widget values");
+        HashSet<MethodBase> seen = new HashSet<MethodBase>();
+        Stack<MethodBase> todo = new Stack<MethodBase>(new[] { method });
+        while (todo.Count > 0)
+        {
+            MethodBase m = todo.Pop();
+            if (!seen.Add(m)) continue;
+            for (Type t = m.DeclaringType; t != null; t = t.BaseType)
+                if (Array.IndexOf(GRANTS, t.Name + "." + m.Name) >= 0) throw new ArgumentException((m == method ? "" : name + " leads to ") + t.Name + "." + m.Name + ", the game's own to call");
+            if (m.Module.Assembly == typeof(Game).Assembly) foreach (MethodBase callee in Callees(m)) todo.Push(callee);
+        }
+    }
+
+    /// <summary>Of the engine, call reaches what reads (getters, and methods of components that return a value), a
+    /// Transform's setters but its parent (the physics' part) and a widget's value (the player's).</summary>
+    static bool EngineAllows(MethodInfo m)
+    {
+        if (m.Name.StartsWith("get_")) return true;
+        if (m.IsStatic) return false;
+        if (m.Name.StartsWith("set_")) return m.DeclaringType == typeof(Transform) && m.Name != "set_parent" || m.Name == "set_value";
+        return m.ReturnType != typeof(void) && typeof(Component).IsAssignableFrom(m.DeclaringType);
+    }
+
+    /// <summary>The methods that M calls, and the steps of the coroutines that it creates (not the delegates that it hands to
+    /// a button or a stand-in: those run on the player's press or the stand-in's event).</summary>
+    static IEnumerable<MethodBase> Callees(MethodBase m)
+    {
+        byte[] il = m.GetMethodBody()?.GetILAsByteArray() ?? new byte[0];
+        Type[] typeArgs = m.DeclaringType.IsGenericType ? m.DeclaringType.GetGenericArguments() : null;
+        Type[] methodArgs = m.IsGenericMethod ? m.GetGenericArguments() : null;
+        for (int i = 0; i < il.Length;)
+        {
+            OpCode op = OPCODES[il[i] == 0xFE ? (short)(0xFE00 | il[i + 1]) : il[i]];
+            i += op.Size;
+            if (op == OpCodes.Call || op == OpCodes.Callvirt || op == OpCodes.Newobj)
+            {
+                MethodBase callee = m.Module.ResolveMethod(BitConverter.ToInt32(il, i), typeArgs, methodArgs);
+                yield return callee;
+                if (callee.IsConstructor && typeof(IEnumerator).IsAssignableFrom(callee.DeclaringType))
+                    yield return callee.DeclaringType.GetMethod("MoveNext", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+            }
+            switch (op.OperandType)
+            {
+                case OperandType.InlineNone: break;
+                case OperandType.ShortInlineBrTarget: case OperandType.ShortInlineI: case OperandType.ShortInlineVar: i += 1; break;
+                case OperandType.InlineVar: i += 2; break;
+                case OperandType.InlineI8: case OperandType.InlineR: i += 8; break;
+                case OperandType.InlineSwitch: i += 4 + 4 * BitConverter.ToInt32(il, i); break;
+                default: i += 4; break;
+            }
+        }
     }
 
     static void Call(List<string> w, TextWriter output)
     {
         Type type = FindType(w[2]);
-        Refuse(type, w[3]);
         object target = w[1] == "-" ? null : type == typeof(GameObject) ? Find(w[1]) : (object)Find(w[1]).GetComponent(type);
         if (w[1] != "-" && target == null) throw new ArgumentException(w[1] + " has no " + w[2]);
         string[] args = w.Skip(4).ToArray();
@@ -162,11 +221,13 @@ public static class Host
         if (method == null && field != null && (field.IsPublic || field.IsDefined(typeof(SerializeField), false)))
         {
             // A field is read, or set as the inspector would set it.
+            if (args.Length == 1 && target == null) throw new ArgumentException(w[2] + "." + w[3] + " is no inspector value");
             if (args.Length == 1) field.SetValue(target, Convert(args[0], field.FieldType));
             else output.WriteLine("=> " + Describe(field.GetValue(target)));
             return;
         }
         if (method == null) throw new ArgumentException("no method " + w[2] + "." + w[3] + " for " + args.Length + " arguments");
+        Refuse(method);
         ParameterInfo[] ps = method.GetParameters();
         object[] values = ps.Select((p, i) => i < args.Length ? Convert(args[i], p.ParameterType) : p.DefaultValue).ToArray();
         object result = method.Invoke(target, values);

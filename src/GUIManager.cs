@@ -11,6 +11,9 @@ public class GUIManager : MonoBehaviour {
 
 	static GUIManager m_instance = null;
 
+	[SerializeField]
+	private GameObject m_weaponSelectionPref;
+
 	BuildingGUI m_buildingGUI;
 	IngameGUI m_ingameGUI;
 	HealthGUI m_healthGUI;
@@ -22,6 +25,7 @@ public class GUIManager : MonoBehaviour {
 	GameObject m_weaponPrice;
 	GameObject m_grid;
 	Text m_damageStats;
+	GameObject m_weaponSelection;
 	int m_rounds = 0;
 	bool m_inited = false;
 
@@ -115,6 +119,22 @@ public class GUIManager : MonoBehaviour {
 
 	public void HideWeaponPrice(){
 		m_weaponPrice.SetActive(false);
+	}
+
+	/// <summary>
+	/// The full-version screen comes from its prefab, as the record panel does, and its close button
+	/// destroys it again.
+	/// </summary>
+	public void ShowWeaponSelection(){
+		if(m_weaponSelection == null){
+			m_weaponSelection = Instantiate(m_weaponSelectionPref, transform);
+			m_weaponSelection.name = m_weaponSelectionPref.name;
+			m_weaponSelection.transform.Find("close").GetComponent<Button>().onClick.AddListener(HideWeaponSelection);
+		}
+	}
+
+	void HideWeaponSelection(){
+		Destroy(m_weaponSelection);
 	}
 
 	public void ShowSandboxOpen(){

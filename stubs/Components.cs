@@ -1,6 +1,6 @@
 // Stand-in for the Unity engine's built-in components that only hold state here: Camera, Canvas,
 // renderers, Material, Rigidbody2D and colliders (no physics solver), TextMesh, Texture2D (a real
-// PNG encoder) and Animator (triggers and bools kept; nothing plays).
+// PNG encoder) and Animator (triggers and bools kept, and the events its clips call; nothing plays).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -155,5 +155,7 @@ namespace UnityEngine
         public void SetTrigger(string name) { triggers.Add(name); }
         public List<string> Triggered() { return triggers; }
         public void SetBool(string name, bool value) { bools[name] = value; }
+        /// <summary>The events that this animator's clips call on its object (the scene's data).</summary>
+        public string[] events = new string[0];
     }
 }

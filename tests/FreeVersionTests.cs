@@ -19,13 +19,28 @@ public class FreeVersionTests
     public void StartWithPremiumWeaponsSpendsOneStart()
     {
         using GameRun game = new GameRun();
-        string output = game.Run(GameRun.Enter("play"), "show", "call - Game AddFullStartsAfterAdsSucces", PREMIUM, "click \"Canvas/endStartsDialog(Clone)/shareHolder/share\"",
+        string output = game.Run(GameRun.Enter("play"), "show", PREMIUM, "click \"Canvas/endStartsDialog(Clone)/shareHolder/share\"",
             "frames 2", "click Canvas/IngameGUI/start", "frames 1", "show", "quit");
         string[] shows = output.Split("GameBackground/countStarts/count: ");
-        Assert.Contains("error: Game.AddFullStartsAfterAdsSucces is the game's own to call", output);
         Assert.StartsWith("0\n", shows[1]);
         Assert.StartsWith("2\n", shows[2]);
         Assert.Contains("countStarts\t2", File.ReadAllText(game.File("PlayerPrefs.txt")));
+    }
+
+    [Fact]
+    public void NoHostCommandPassesTheStartCheckOrGivesStartsTheFullVersionOrUnlockedWeapons()
+    {
+        using GameRun game = new GameRun();
+        const string THE_DIALOG = "\"Canvas/endStartsDialog(Clone)\"";
+        // No starts left, premium weapons placed, the dialog open and its share already used.
+        string output = game.Run(SHARED_PREMIUM_START, "call Game Game StartGame", "call Game Game StartAllWeapons",
+            "call - SceneManager LoadScene game_scene", "call PlacementGrid PlacementGrid AllWeaponsPlayMode", "call GameBackground GameBackground CloseDoors",
+            "send AdsManager RewardedUserAfterAds", "call AdsManager AdsManager SendMessage RewardedUserAfterAds", "call - Game AddFullStartsAfterAdsSucces",
+            "call Game Game SendMessage CompletePurchase", "send " + THE_DIALOG + " ShareIOS", "call " + THE_DIALOG + " NativeShare ShareIOS",
+            "frames 40", "call - Game get_state", "call PlacementGrid/teleport BaseWeapon get_isPlaying", "call Game Game get_countStarts",
+            "call - LockWeaponForMobile get_isLock", "call - IAPManager HasFullVersion", "quit");
+        Assert.Equal(11, output.Split("\nerror: ").Length - 1);
+        Assert.EndsWith("=> build\n=> False\n=> 0\n=> True\n=> False\n", output);
     }
 
     [Fact]

@@ -87,7 +87,7 @@ public class MainMenuTests
             "call Canvas MainMenuGUI get_isOptionShow", "call Canvas MainMenuGUI get_isAuthorShow",
             "click " + BUTTONS + "option", "call Canvas MainMenuGUI get_isAuthorShow",
             "click " + BUTTONS + "controller", "click " + BUTTONS + "sandbox_help", "show",
-            "click Canvas/ControllerOptions/back", "call Canvas MainMenuGUI HideSandboxHelpText", "show");
+            "click Canvas/ControllerOptions/back", "click " + BUTTONS + "sandbox_help_text", "show");
         Assert.Contains("=> False\n=> True\n=> False", output);
         string[] shows = output.Split("Canvas/version: 1.2.1");
         Assert.Contains("Canvas/ControllerOptions/back/Text: BACK", shows[0]);

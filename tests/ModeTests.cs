@@ -44,6 +44,7 @@ public class ModeTests
         Assert.Contains("Canvas/BaseGUI/mode_label: SANDBOX", output);
         Assert.Contains("Canvas/BuildingGUI_mobile/euros: €0", output);
         Assert.DoesNotContain("tutorial_holder", output);
+        Assert.DoesNotContain("money_weapons_tutorial", output);
         Assert.DoesNotContain("(not pressable)", output);
         Assert.Contains("=> [3, 3, 3,", output);
 
@@ -97,7 +98,7 @@ public class ModeTests
         using GameRun game = new GameRun();
         string output = game.Run(GameRun.Enter("play"), Place(0, 2, 2), "click Canvas/BuildingGUI_mobile/full_version",
             "mouse 2 2 down", "mouse 2 2 up", "call PlacementGrid/pistol GridElement GetState",
-            "call - UnityEngine.Object Destroy Canvas/WeaponSelection", "frames 1",
+            "click Canvas/WeaponSelection/close", "frames 1",
             "mouse 2 2 down", "mouse 2 2 up", "call PlacementGrid/pistol GridElement GetState");
         Assert.Contains("Analytics: screen Buy Full Version Screen\n=> 2\nshow selection\n=> 1\n", output);
     }

@@ -70,7 +70,7 @@ public class RoundTests
     public void TwoRoundsWithAStopBetweenKeepTheLayoutAndTheRecord()
     {
         using GameRun game = new GameRun();
-        object[] round = { "frames 35", "send ice_bullet OnTriggerEnter2D walls/floor", "frames 33", "send ice_bullet OnTriggerEnter2D ragdoll/head",
+        object[] round = { "frames 35", "send ice_bullet OnTriggerEnter2D walls/floor", "frames 33", "send ice_bullet[1] OnTriggerEnter2D ragdoll/head",
             "frames 1", "show", "click Canvas/IngameGUI/stop", "frames 16", STATE, "call PlacementGrid/icegun icegun get_isPlaying", "frames 35",
             "call ragdoll Ragdoll get_id", "show" };
         string output = game.Run(PLAYING, round, "click Canvas/IngameGUI/start", "frames 34", round, "quit");
@@ -88,8 +88,8 @@ public class RoundTests
     public void TutorialButtonActsOnlyAtStepSeven()
     {
         using GameRun game = new GameRun();
-        string output = game.Run(GameRun.Enter("play"), "click Canvas/money_weapons_tutorial", "call - GameSave GetTutorialProgress",
-            "call - GameSave SetTutorialProgress2 7", "click Canvas/money_weapons_tutorial", "call Canvas/BaseGUI BaseGUI get_visibleAchievements", "quit");
+        string output = game.Run(GameRun.Enter("play"), "click Canvas/tutorial_holder/money_weapons_tutorial", "call - GameSave GetTutorialProgress",
+            "call - GameSave SetTutorialProgress2 7", "click Canvas/tutorial_holder/money_weapons_tutorial", "call Canvas/BaseGUI BaseGUI get_visibleAchievements", "quit");
         Assert.Contains("=> 0\n7\n8\n=> 4\n", output);
         Assert.Contains("=> 8", game.Run("frames 1", "call - GameSave GetTutorialProgress", "quit"));
     }
