@@ -207,7 +207,7 @@ public class Localization
 		}
 
 		Language currentLangFromPref = (Language)_langFromPlayerPrefs;
-		if ((currentLangFromPref != Language.EN) &&
+		if ((_langFromPlayerPrefs != -1) && (currentLangFromPref != Language.EN) &&
 		    (currentLangFromPref != Language.RU) &&
 		    (currentLangFromPref != Language.UA)) {
 			//if no steam or ios or android - language is english

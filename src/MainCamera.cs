@@ -35,6 +35,7 @@ public class MainCamera : MonoBehaviour {
 
     bool                    m_inShake;
     bool                    m_inZoom;
+    bool                    m_wasInZoom;
     bool                    m_zoomed;
     float                   m_shakeForce;
     float                   m_shakeTime ;
@@ -143,9 +144,8 @@ public class MainCamera : MonoBehaviour {
 
     void LateUpdate()
     {
-        // This is read from m_inZoom just before the check below, so that check is never true
-        // here.
-        bool wasInZoom = m_inZoom;
+        bool wasInZoom = m_wasInZoom;
+        m_wasInZoom = m_inZoom;
 
         if (!wasInZoom && m_inZoom && m_zoomEnded)
         {

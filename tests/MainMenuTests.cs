@@ -60,6 +60,11 @@ public class MainMenuTests
 
         output = game.Run("frames 3", "show", "quit");
         Assert.Contains(BUTTONS + "exit/Text: ВЫХОД", output);
+
+        // With nothing saved, the system's language.
+        using GameRun russian = new GameRun();
+        GameRun.Setting("GAME_SYSTEM_LANGUAGE", "Russian");
+        Assert.Contains(BUTTONS + "play/Text: ИГРАТЬ", russian.Run("frames 3", "show", "quit"));
     }
 
     [Fact]

@@ -57,6 +57,15 @@ public class RoundTests
     }
 
     [Fact]
+    public void AfterAZoomTheCameraEasesBackToWhereItWas()
+    {
+        const string CAMERA = "call \"Main Camera\" MainCamera ", POSITION = "call \"Main Camera\" Transform get_position";
+        string output = Run(PLAYING, POSITION, CAMERA + "SetInZoom true", "frames 40", POSITION, CAMERA + "SetInZoom false", "frames 1", POSITION,
+            "frames 90", POSITION);
+        Assert.Contains("=> (0.00, -0.40, -10.00)\n=> (0.00, 1.77, -10.00)\n=> (0.00, 1.55, -10.00)\n=> (0.00, -0.40, -10.00)\n", output);
+    }
+
+    [Fact]
     public void BloodMasksRenderForOneFrame()
     {
         const string MASK = "call Managers/MaskManager";
