@@ -10,7 +10,6 @@ public class BackgroundDoor : MonoBehaviour {
 	private float m_animationTime = 1.0f;
 
 	Animator m_animator;
-	bool m_isOpen = false;
 
 	void Awake(){
 		m_animator = GetComponent<Animator>();
@@ -30,17 +29,10 @@ public class BackgroundDoor : MonoBehaviour {
 
 	IEnumerator AfterAnimation(bool open){
 		yield return new WaitForSeconds(m_animationTime);
-		m_isOpen = open;
 		if(open){
 			Game.instance.CreateRagdoll();
 		} else {
 			Game.instance.StartAllWeapons();
-		}
-	}
-
-	public bool isOpen{
-		get{
-			return m_isOpen;
 		}
 	}
 }

@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class BaseWeapon : MonoBehaviour {
 	/// <summary>
-	/// Raised each physics frame; a weapon that logs prints once and clears it.
+	/// Raised by Game each physics frame.
 	/// </summary>
 	public static bool NEED_PRINT = false;
 

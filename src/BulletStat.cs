@@ -1,7 +1,7 @@
 using UnityEngine;
 
 /// <summary>
-/// A bullet's flight statistics.
+/// Marks a bullet; IceCollision looks it up. It keeps nothing.
 /// </summary>
 public class BulletStat : MonoBehaviour {
 }

@@ -1,12 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Counts hits that follow each other within a round.
+/// The hit combo of a round. Game resets it for a new round; these scripts count no hits.
 /// </summary>
 public class Combo : MonoBehaviour {
 	static Combo m_instance = null;
-
-	int m_count = 0;
 
 	public static Combo instance{
 		get{
@@ -19,12 +17,5 @@ public class Combo : MonoBehaviour {
 	}
 
 	public void Reset(){
-		m_count = 0;
-	}
-
-	public int count{
-		get{
-			return m_count;
-		}
 	}
 }

@@ -6,8 +6,6 @@ using UnityEngine;
 public class ControllerMouse : MonoBehaviour {
 	static ControllerMouse m_instance = null;
 
-	bool m_iconShown = true;
-
 	public static ControllerMouse instance{
 		get{
 			return m_instance;
@@ -19,16 +17,9 @@ public class ControllerMouse : MonoBehaviour {
 	}
 
 	public void IconShow(bool val){
-		m_iconShown = val;
 	}
 
 	public void SetPosition(Vector3 pos){
 		transform.position = pos;
-	}
-
-	public bool iconShown{
-		get{
-			return m_iconShown;
-		}
 	}
 }

@@ -1,20 +1,10 @@
 using UnityEngine;
 
 /// <summary>
-/// Holds the fatality that is playing, if any.
+/// Ends the fatality view: the game goes back to building.
 /// </summary>
 public class FatalityManager : MonoBehaviour {
-	GameObject m_currFatality = null;
-
-	public void SetCurrFatality(GameObject fatality){
-		m_currFatality = fatality;
-	}
-
 	public void DestroyCurrFatality(){
-		if(m_currFatality != null){
-			Destroy(m_currFatality);
-			m_currFatality = null;
-		}
 		if(Game.IsFatalityNow()){
 			Game.state = Game.BUILD_MODE;
 		}

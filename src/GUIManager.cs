@@ -7,7 +7,6 @@ using UnityEngine.UI;
 /// </summary>
 public class GUIManager : MonoBehaviour {
 	public const int GUI_BUILDING = 1;
-	public const int GUI_GAME = 2;
 
 	static GUIManager m_instance = null;
 

@@ -80,10 +80,4 @@ public class HealthGUI : MonoBehaviour {
 			return m_damage;
 		}
 	}
-
-	public int record{
-		get{
-			return m_record;
-		}
-	}
 }

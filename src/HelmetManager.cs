@@ -28,6 +28,5 @@ public class HelmetManager : MonoBehaviour {
 	}
 
 	public void RemoveCoroutines(){
-		StopAllCoroutines();
 	}
 }

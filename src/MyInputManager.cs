@@ -7,7 +7,6 @@ public class MyInputManager : MonoBehaviour {
 	static MyInputManager m_instance = null;
 
 	InputType m_currentInput = InputType.TOUCH;
-	MenuType m_currentMenu = MenuType.INGAME;
 	Vector2 m_vibration = Vector2.zero;
 
 	public static MyInputManager instance{
@@ -26,12 +25,6 @@ public class MyInputManager : MonoBehaviour {
 		}
 	}
 
-	public MenuType currentMenu{
-		get{
-			return m_currentMenu;
-		}
-	}
-
 	public Vector2 vibration{
 		get{
 			return m_vibration;
@@ -39,7 +32,6 @@ public class MyInputManager : MonoBehaviour {
 	}
 
 	public void ChangeMenu(MenuType menu){
-		m_currentMenu = menu;
 	}
 
 	public void SetVibrationGamePad(float left, float right){

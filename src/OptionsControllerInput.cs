@@ -1,18 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// Gamepad input of the options panel; B closes it.
+/// Gamepad input of the options panel; the menu tells it when B is pressed.
 /// </summary>
 public class OptionsControllerInput : MonoBehaviour {
-	bool m_buttonBPressed = false;
-
 	public void SetButtonBPressed(bool val){
-		m_buttonBPressed = val;
-	}
-
-	public bool buttonBPressed{
-		get{
-			return m_buttonBPressed;
-		}
 	}
 }

@@ -26,7 +26,6 @@ public class PlacementGrid : MonoBehaviour {
 	bool m_createNewAfterPlace = false;
 	bool m_ignoreSelection = false;
 	bool m_wasMouseDown = false;
-	Quaternion m_baseRotation = Quaternion.identity;
 
 	void Awake(){
 		// The weapons on the grid outlive game_scene and empty_scene, as Game does.
@@ -273,9 +272,6 @@ public class PlacementGrid : MonoBehaviour {
 	}
 
 	public void UpdateBaseRotation(){
-		if(m_currObject != null){
-			m_baseRotation = m_currObject.transform.rotation;
-		}
 	}
 
 	public void ResetCurrObject(){

@@ -13,12 +13,6 @@ public class RagdollPart : MonoBehaviour {
 		m_ragdoll = ragdoll;
 	}
 
-	public Ragdoll ragdoll{
-		get{
-			return m_ragdoll;
-		}
-	}
-
 	public void TakeDamage(int val){
 		m_ragdoll.TakeDamage(val);
 	}

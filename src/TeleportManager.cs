@@ -1,14 +1,12 @@
 using UnityEngine;
 
 /// <summary>
-/// Teleports come in pairs: while one stands alone its second part is due. It also keeps the cube
-/// that a teleport carries during a round.
+/// Teleports come in pairs: while one stands alone its second part is due.
 /// </summary>
 public class TeleportManager : MonoBehaviour {
 	static TeleportManager m_instance = null;
 
 	int m_teleportCount = 0;
-	GameObject m_cube = null;
 
 	public static TeleportManager instance{
 		get{
@@ -35,14 +33,6 @@ public class TeleportManager : MonoBehaviour {
 		return m_teleportCount % 2 == 1;
 	}
 
-	public void SetCube(GameObject cube){
-		m_cube = cube;
-	}
-
 	public void DestroyCube(){
-		if(m_cube != null){
-			Destroy(m_cube);
-			m_cube = null;
-		}
 	}
 }

@@ -1,24 +1,16 @@
 using UnityEngine;
 
 /// <summary>
-/// Interface sounds. The last one played and how many were played are kept.
+/// Interface sounds. How many were played is kept.
 /// </summary>
 public class UISounds : MonoBehaviour {
-	static string m_lastSound = string.Empty;
 	static int m_count = 0;
 
 	static void Play(string sound){
 		if(SoundManager.muted){
 			return;
 		}
-		m_lastSound = sound;
 		m_count ++;
-	}
-
-	public static string lastSound{
-		get{
-			return m_lastSound;
-		}
 	}
 
 	public static int count{

@@ -7,9 +7,6 @@ public class WeaponsCounter {
 	static int[] m_counters = new int[GameSave.A_Top];
 
 	public static void Init(){
-		if(m_counters == null || m_counters.Length != GameSave.A_Top){
-			m_counters = new int[GameSave.A_Top];
-		}
 	}
 
 	public static void ResetCounters(){

@@ -49,8 +49,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction> m_listeners = new List<UnityAction>();
         public void AddListener(UnityAction call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction call) { m_listeners.Remove(call); }
-        public void RemoveAllListeners() { m_listeners.Clear(); }
         public void Invoke()
         {
             InvokePersistent(null);
@@ -62,7 +60,6 @@ namespace UnityEngine.Events
     {
         readonly List<UnityAction<T0>> m_listeners = new List<UnityAction<T0>>();
         public void AddListener(UnityAction<T0> call) { m_listeners.Add(call); }
-        public void RemoveListener(UnityAction<T0> call) { m_listeners.Remove(call); }
         public void Invoke(T0 value)
         {
             InvokePersistent(value);
@@ -84,8 +81,7 @@ namespace UnityEngine.EventSystems
                 return s_current;
             }
         }
-        public GameObject currentSelectedGameObject { get; private set; }
-        public void SetSelectedGameObject(GameObject selected) { currentSelectedGameObject = selected; }
+        public void SetSelectedGameObject(GameObject selected) { }
         void Awake() { if (s_current == null) s_current = this; }
     }
 }
@@ -147,17 +143,7 @@ namespace UnityEngine.UI
         }
     }
 
-    public class Toggle : Selectable
-    {
-        public class ToggleEvent : UnityEvent<bool> { }
-        public ToggleEvent onValueChanged = new ToggleEvent();
-        bool m_isOn;
-        public bool isOn
-        {
-            get { return m_isOn; }
-            set { if (m_isOn != value) { m_isOn = value; onValueChanged.Invoke(value); } }
-        }
-    }
+    public class Toggle : Selectable { }
 
     public class Dropdown : Selectable
     {

@@ -119,11 +119,13 @@ public class FreeVersionTests
         Assert.Contains("=> False\nRestorePurchases FAIL. Not supported on this platform. Current = Android", output);
 
         output = game.Run(g => g.SetStatic("UnityEngine.Purchasing.UnityPurchasing", "StoreApproves", true),
-            PREMIUM_START, "click " + DIALOG + "buyHolder/buy\"", "frames 3", "show", "call - LockWeaponForMobile get_isLock", "quit");
+            PREMIUM_START, "click " + DIALOG + "buyHolder/buy\"", "frames 3", "show", GameRun.WEAPON + "13", GameRun.Press(3, 2),
+            "call PlacementGrid/tesla Transform get_childCount", "call - LockWeaponForMobile get_isLock", "quit");
         Assert.Contains("Purchase OK: full_version", output);
         Assert.DoesNotContain("endStartsDialog", output.Substring(output.IndexOf("Purchase OK")));
         Assert.DoesNotContain("countStarts", output.Substring(output.IndexOf("Purchase OK")));
-        Assert.EndsWith("=> False\n", output);
+        // A Tesla placed now has no golden back.
+        Assert.EndsWith("=> 4\n=> False\n", output);
         Assert.Contains("=> True", game.Run("frames 2", "call - IAPManager HasFullVersion", "quit"));
     }
 

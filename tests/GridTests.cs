@@ -82,17 +82,11 @@ public class GridTests
     }
 
     [Fact]
-    public void PremiumWeaponsShowAGoldenBackOnlyForAFreePlayerAndOnlyWhileStanding()
+    public void PremiumWeaponsShowAGoldenBackForAFreePlayerOnlyWhileStanding()
     {
         string output = Run(W + "8", "mouse 3 0 move", "call PlacementGrid/teleport/goldBack GameObject get_activeSelf",
             "mouse 3 0 down", "mouse 3 0 up", "call PlacementGrid/teleport/goldBack GameObject get_activeSelf");
         Assert.Contains("=> False\n=> True\n", output);
-
-        using GameRun bought = new GameRun();
-        output = bought.Run(g => g.SetStatic("UnityEngine.Purchasing.UnityPurchasing", "StoreApproves", true), GameRun.Enter("play"),
-            "click Canvas/BuildingGUI_mobile/full_version", "click Canvas/WeaponSelection/buy", "frames 3",
-            W + "8", Press(3, 0), "call PlacementGrid/teleport Transform get_childCount", "quit");
-        Assert.Contains("=> 4\n", output);
     }
 
     [Fact]

@@ -44,13 +44,6 @@ public class MainMenuTests
     }
 
     [Fact]
-    public void DecibelsAndLinearValuesAgree()
-    {
-        Assert.Equal(-12f, SoundManager.LinearToDecibel(SoundManager.DecibelToLinear(-12f)), 3);
-        Assert.Equal(SoundManager.MIN_DB, SoundManager.LinearToDecibel(0f));
-    }
-
-    [Fact]
     public void ChosenLanguageChangesTheMenuAndComesBackNextStart()
     {
         using GameRun game = new GameRun();

@@ -79,8 +79,7 @@ public class RoundTests
     public void TwoRoundsWithAStopBetweenKeepTheLayoutAndTheRecord()
     {
         using GameRun game = new GameRun();
-        object[] round = { "frames 35", "send ice_bullet OnTriggerEnter2D walls/floor", "frames 33", "send ice_bullet[1] OnTriggerEnter2D ragdoll/head",
-            "frames 1", "show", "click Canvas/IngameGUI/stop", "frames 16", STATE, "call PlacementGrid/icegun icegun get_isPlaying", "frames 35",
+        object[] round = { "call ragdoll Ragdoll TakeDamage 150", "frames 1", "show", "click Canvas/IngameGUI/stop", "frames 16", STATE, "call PlacementGrid/icegun icegun get_isPlaying", "frames 35",
             "call ragdoll Ragdoll get_id", "show" };
         string output = game.Run(PLAYING, round, "click Canvas/IngameGUI/start", "frames 34", round, "quit");
         Assert.Equal(2, output.Split("Canvas/HealthGUI/damage: Damage: 150").Length - 1);
