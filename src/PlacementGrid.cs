@@ -396,10 +396,6 @@ public class PlacementGrid : MonoBehaviour {
 		return m_goldenBackPref;
 	}
 
-	public List<GameObject> GetObjects(){
-		return new List<GameObject>(m_objects);
-	}
-
 	/// <summary>
 	/// The weapons that stand on the grid, without the one that follows the pointer.
 	/// </summary>

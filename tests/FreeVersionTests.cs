@@ -48,7 +48,7 @@ public class FreeVersionTests
     {
         using GameRun game = new GameRun();
         string output = game.Run("frames 2", "call - Localization set_currentLanguage RU", PREMIUM_START, "show",
-            "click " + DIALOG + "playHolder/play\"", "frames 35", "call PlacementGrid PlacementGrid GetObjects", "show", "quit");
+            "click " + DIALOG + "playHolder/play\"", "frames 35", "call PlacementGrid PlacementGrid GetPlacedObjects", "show", "quit");
         string dialog = DIALOG.Trim('"');
         Assert.Contains(dialog + "text: Премиум-запуски закончились.", output);
         Assert.Contains(dialog + "shareHolder/share/Text: +3 запуска", output);

@@ -75,7 +75,7 @@ public class GridTests
             "call PlacementGrid/barrel[1] BarrelHolder m_direction", "call PlacementGrid/barrel[1] Transform get_eulerAngles",
             "click Canvas/BuildingGUI_mobile/delete", GRID + "CreateSawR", Press(0, 0), "mouse 2 -2 move",
             "call PlacementGrid/saw[1] BaseWeapon m_rotationSpeed", "click Canvas/BuildingGUI_mobile/delete",
-            W + "11", Press(3, 3), W + "23", Press(-3, 3), GRID + "GetObjects", "show");
+            W + "11", Press(3, 3), W + "23", Press(-3, 3), GRID + "GetPlacedObjects", "show");
         Assert.Contains("=> 1\n=> (0.00, 0.00, 90.00)\n=> -180\n=> [PlacementGrid/barrel, PlacementGrid/saw, PlacementGrid/block, PlacementGrid/disco]", output);
         Assert.Contains("weapon_11 (not pressable)", output);
         Assert.Contains("weapon_23 (not pressable)", output);

@@ -13,7 +13,7 @@ public class RoomTests
         string room = game.File("lab.room");
         string output = game.Run(GameRun.Enter("play"), Place(0, -4), Place(1, -2), Place(10, 0),
             "call - GameSave SaveRoom lab PlacementGrid", "call PlacementGrid PlacementGrid DoCLearAllSilent", "call - GameSave GetRoomsList",
-            "call - GameSave LoadRoom " + room, "call PlacementGrid PlacementGrid GetObjects", "call PlacementGrid/saw Transform get_position",
+            "call - GameSave LoadRoom " + room, "call PlacementGrid PlacementGrid GetPlacedObjects", "call PlacementGrid/saw Transform get_position",
             "call PlacementGrid/saw BaseWeapon m_rotationSpeed", "call - PlayerMoney GetDollars",
             "call - GameSave GetRoomCost " + room, "call - GameSave GetUsedWeapons " + room, "call - GameSave GetUsedUpgrades " + room,
             "call - GameSave ShareRoom lab " + room + " \"my lab\"", "call - GameSave SaveSubscribedRoom @workshop/lab.json",
@@ -31,7 +31,7 @@ public class RoomTests
         using GameRun game = new GameRun();
         string output = game.Run(GameRun.Enter("play"), "call - PlayerMoney LoadMoney 500 0", GameRun.Pair(8, -6), GameRun.Pair(13, -2), GameRun.Pair(34, 2),
             "call - GameSave SaveRoom pairs PlacementGrid", "call PlacementGrid PlacementGrid DoCLearAllSilent", "call - PlayerMoney LoadMoney 500 0",
-            "call - GameSave LoadRoom " + game.File("pairs.room"), "call PlacementGrid PlacementGrid GetObjects", "call - PlayerMoney GetDollars", "quit");
+            "call - GameSave LoadRoom " + game.File("pairs.room"), "call PlacementGrid PlacementGrid GetPlacedObjects", "call - PlayerMoney GetDollars", "quit");
         // Teleport 25, Tesla 25 and mini laser 30: the second of each pair comes free.
         Assert.Contains("PlacementGrid/minilaser, PlacementGrid/minilaser]\n=> 420\n", output);
     }
