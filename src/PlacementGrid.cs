@@ -153,9 +153,12 @@ public class PlacementGrid : MonoBehaviour {
 	/// A Tesla or mini laser of TYPE without its partner, or null.
 	/// </summary>
 	public BaseWeapon GetLonePart(int type){
+		if(type != TESLA && type != MINI_LASER){
+			return null;
+		}
 		foreach(GameObject obj in m_objects){
 			BaseWeapon weapon = obj.GetComponent<BaseWeapon>();
-			if((type == TESLA || type == MINI_LASER) && obj.GetComponent<GridElement>().GetWeaponType() == type && weapon.m_partner == null){
+			if(obj.GetComponent<GridElement>().GetWeaponType() == type && weapon.m_partner == null){
 				return weapon;
 			}
 		}
