@@ -8,6 +8,7 @@ public class RagdollPart : MonoBehaviour {
 	public RupType m_type = RupType.BODY;
 
 	Ragdoll m_ragdoll;
+	int m_contacts;
 
 	public void SetRagdoll(Ragdoll ragdoll){
 		m_ragdoll = ragdoll;
@@ -25,13 +26,15 @@ public class RagdollPart : MonoBehaviour {
 		}
 	}
 
-	// In desert mode the body's contacts end its flight, and leaving them starts it again.
+	// In desert mode the body's contacts end its flight, and leaving the last of them starts it again.
 	void OnCollisionEnter2D(){
+		m_contacts++;
 		SetFlight(false);
 	}
 
 	void OnCollisionExit2D(){
-		SetFlight(true);
+		m_contacts--;
+		SetFlight(m_contacts == 0);
 	}
 
 	void SetFlight(bool flight){

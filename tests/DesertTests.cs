@@ -38,7 +38,8 @@ public class DesertTests
         string output = game.Run(PLAYING, "move ragdoll/body 0 5 0 10", "frames 5", "call - DesertSounds get_targetWindVolume",
             "call ragdoll/body Transform set_eulerAngles 0,0,300", "frames 1", "call ragdoll/body Transform set_eulerAngles 0,0,250", "frames 1",
             "call ragdoll/body Transform set_eulerAngles 0,0,200", "frames 1", "call ragdoll/body Transform set_eulerAngles 0,0,240", "frames 1",
-            CONTACT + "Enter2D walls/floor", "frames 30", CONTACT + "Exit2D walls/floor", "frames 3", CONTACT + "Enter2D walls/floor",
+            CONTACT + "Enter2D walls/floor", CONTACT + "Enter2D walls/left_wall", "frames 3", CONTACT + "Exit2D walls/left_wall",
+            "frames 30", CONTACT + "Exit2D walls/floor", "frames 3", CONTACT + "Enter2D walls/floor",
             "move ragdoll/body 0 0 0 0", "frames 95", "show", "quit");
         Assert.Contains("=> 0.0875\n", output);
         Assert.Contains(PANEL.Trim('"') + "stat/clockwise/center/Text: 100°", output);
