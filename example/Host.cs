@@ -144,9 +144,11 @@ public static class Host
 
     // A round past the free-start check, starts, the full version and unlocked weapons come only through the game's
     // own buttons and the stand-ins' events (a purchase, a finished ad, a share): call reaches no method that leads to
-    // these, directly or through the game's calls and the coroutines that they start.
+    // these, directly or through the game's calls and the coroutines that they start. Nor to one that changes which
+    // weapons that check sees on the grid (its list, a weapon's type) but as the weapons are created and destroyed.
     static readonly string[] GRANTS = { "Game.StartGame", "Game.StartAllWeapons", "BaseWeapon.PlayMode", "Game.AddFullStartsAfterAdsSucces",
-        "Game.CompletePurchase", "IAPManager.ProcessPurchase", "GameSave.SaveBoughtFullVersion", "LockWeaponForMobile.Lock" };
+        "Game.CompletePurchase", "IAPManager.ProcessPurchase", "GameSave.SaveBoughtFullVersion", "LockWeaponForMobile.Lock",
+        "PlacementGrid.Initialise", "GridElement.SetWeaponType", "GridElement.CopyData" };
 
     static readonly Dictionary<short, OpCode> OPCODES = typeof(OpCodes).GetFields().Select(f => (OpCode)f.GetValue(null)).ToDictionary(o => o.Value);
 
@@ -163,7 +165,9 @@ public static class Host
             if (!seen.Add(m)) continue;
             for (Type t = m.DeclaringType; t != null; t = t.BaseType)
                 if (Array.IndexOf(GRANTS, t.Name + "." + m.Name) >= 0) throw new ArgumentException((m == method ? "" : name + " leads to ") + t.Name + "." + m.Name + ", the game's own to call");
-            if (m.Module.Assembly == typeof(Game).Assembly) foreach (MethodBase callee in Callees(m)) todo.Push(callee);
+            if (m.Module.Assembly != typeof(Game).Assembly) continue;
+            // CreateObject gives the weapon that it creates the type of its prefab.
+            foreach (MethodBase callee in Callees(m)) if (m.Name != "CreateObject" || callee.Name != "SetWeaponType") todo.Push(callee);
         }
     }
 

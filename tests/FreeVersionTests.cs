@@ -32,14 +32,16 @@ public class FreeVersionTests
     {
         using GameRun game = new GameRun();
         const string THE_DIALOG = "\"Canvas/endStartsDialog(Clone)\"";
-        // No starts left, premium weapons placed, the dialog open and its share already used.
-        string output = game.Run(SHARED_PREMIUM_START, "call Game Game StartGame", "call Game Game StartAllWeapons",
+        // No starts left, premium weapons placed (the grid calls try to hide them from the start check), START: the dialog opens, its share already used.
+        string output = game.Run(GameRun.Enter("play"), "call - GameSave SetViralShown", GameRun.Pair(8, -4), "call PlacementGrid PlacementGrid Initialise",
+            "call PlacementGrid/teleport GridElement SetWeaponType 0", "call PlacementGrid/teleport GridElement CopyData PlacementGrid/teleport[1]",
+            "click Canvas/IngameGUI/start", "frames 1", "call Game Game StartGame", "call Game Game StartAllWeapons",
             "call - SceneManager LoadScene game_scene", "call PlacementGrid PlacementGrid AllWeaponsPlayMode", "call GameBackground GameBackground CloseDoors",
             "send AdsManager RewardedUserAfterAds", "call AdsManager AdsManager SendMessage RewardedUserAfterAds", "call - Game AddFullStartsAfterAdsSucces",
             "call Game Game SendMessage CompletePurchase", "send " + THE_DIALOG + " ShareIOS", "call " + THE_DIALOG + " NativeShare ShareIOS",
             "frames 40", "call - Game get_state", "call PlacementGrid/teleport BaseWeapon get_isPlaying", "call Game Game get_countStarts",
             "call - LockWeaponForMobile get_isLock", "call - IAPManager HasFullVersion", "quit");
-        Assert.Equal(11, output.Split("\nerror: ").Length - 1);
+        Assert.Equal(14, output.Split("\nerror: ").Length - 1);
         Assert.EndsWith("=> build\n=> False\n=> 0\n=> True\n=> False\n", output);
     }
 
