@@ -118,7 +118,9 @@ public class AdsManager : MonoBehaviour
 	{
 		MonoBehaviour.print("HandleOnAdClosed event received.");
 		ExitPause ();
-		interstitial.Destroy ();
+		if (interstitial != null) {
+			interstitial.Destroy ();
+		}
 		interstitial = null;
 		m_waitTime = 0f;
 		if (m_giveReward) {
@@ -205,6 +207,7 @@ public class AdsManager : MonoBehaviour
 	private void Awake() {
 		DontDestroyOnLoad(gameObject);
 		if (_instance != null) {
+			Destroy(gameObject);
 			return;
 		}
 		_instance = this;

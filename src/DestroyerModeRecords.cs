@@ -725,7 +725,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 		// becomes 8.75, rounds to 8.8 and shows "8.8"; a raw 8 gives exactly 7 and "7.0" is shown.
 		// The sign is dropped, so left distances read as positive.
 		double val = System.Math.Round(Mathf.Abs(_record) * SCALER, 1);
-		ret = val.ToString();
+		ret = val.ToString(System.Globalization.CultureInfo.InvariantCulture);
 		// A zero fractional part means ToString produced no decimal point, so ".0" is appended to
 		// keep one decimal on every value.
 		double val_ = val - (int)val;

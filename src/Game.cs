@@ -2649,9 +2649,7 @@ if
 isPause
 )
 {
-Time
-.
-timeScale
+m_timeSpeed
 =
 0
 ;
@@ -2659,9 +2657,7 @@ timeScale
 
 else
 {
-Time
-.
-timeScale
+m_timeSpeed
 =
 1
 ;

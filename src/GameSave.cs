@@ -144,7 +144,7 @@ public class GameSave : MonoBehaviour {
 
 		BinaryFormatter bf = new BinaryFormatter ();
 
-		FileStream file = File.Open (Application.persistentDataPath + SaveName, FileMode.OpenOrCreate);
+		using FileStream file = File.Open (Application.persistentDataPath + SaveName, FileMode.OpenOrCreate);
 		bf.Serialize (file, m_gameData);
 		file.Close ();
 	}
@@ -162,7 +162,7 @@ public class GameSave : MonoBehaviour {
 
 			BinaryFormatter bf = new BinaryFormatter ();
 
-			FileStream file = File.Open (Application.persistentDataPath + SaveName, FileMode.Open);
+			using FileStream file = File.Open (Application.persistentDataPath + SaveName, FileMode.Open);
 
 			m_gameData = bf.Deserialize (file) as GameData;
 			file.Close ();
@@ -216,7 +216,7 @@ public class GameSave : MonoBehaviour {
 		if(File.Exists(roomFilePath)){
 			BinaryFormatter bf = new BinaryFormatter ();
 
-			FileStream file = File.Open (roomFilePath, FileMode.Open);
+			using FileStream file = File.Open (roomFilePath, FileMode.Open);
 			RoomData rd = bf.Deserialize (file) as RoomData;
 			file.Close ();
 
@@ -247,7 +247,7 @@ public class GameSave : MonoBehaviour {
 			fileName = Application.persistentDataPath + "/" + roomName + DESERT_ROOM_FILE_EXT;
 		}
 
-		FileStream file = File.Open (fileName, FileMode.OpenOrCreate);
+		using FileStream file = File.Open (fileName, FileMode.OpenOrCreate);
 		bf.Serialize (file, roomData);
 		file.Close ();
 	}
@@ -269,7 +269,7 @@ public class GameSave : MonoBehaviour {
 			fileName = Application.persistentDataPath + "/" + roomName + DESERT_SUB_ROOM_FILE_EXT;
 		}
 
-		FileStream file = File.Open (fileName, FileMode.OpenOrCreate);
+		using FileStream file = File.Open (fileName, FileMode.OpenOrCreate);
 		bf.Serialize (file, rd);
 		file.Close ();
 	}
@@ -289,7 +289,7 @@ public class GameSave : MonoBehaviour {
 		if(File.Exists(roomFilePath)){
 			BinaryFormatter bf = new BinaryFormatter ();
 
-			FileStream file = File.Open (roomFilePath, FileMode.Open);
+			using FileStream file = File.Open (roomFilePath, FileMode.Open);
 			RoomData rd = bf.Deserialize (file) as RoomData;
 			file.Close ();
 
@@ -309,7 +309,7 @@ public class GameSave : MonoBehaviour {
 		if(File.Exists(roomFilePath)){
 			BinaryFormatter bf = new BinaryFormatter ();
 
-			FileStream file = File.Open (roomFilePath, FileMode.Open);
+			using FileStream file = File.Open (roomFilePath, FileMode.Open);
 			RoomData rd = bf.Deserialize (file) as RoomData;
 			file.Close ();
 
@@ -331,7 +331,7 @@ public class GameSave : MonoBehaviour {
 		if(File.Exists(roomFilePath)){
 			BinaryFormatter bf = new BinaryFormatter ();
 
-			FileStream file = File.Open (roomFilePath, FileMode.Open);
+			using FileStream file = File.Open (roomFilePath, FileMode.Open);
 			RoomData rd = bf.Deserialize (file) as RoomData;
 			file.Close ();
 
@@ -346,7 +346,7 @@ public class GameSave : MonoBehaviour {
 			
 			BinaryFormatter bf = new BinaryFormatter ();
 			
-			FileStream file = File.Open (roomFilePath, FileMode.Open);
+			using FileStream file = File.Open (roomFilePath, FileMode.Open);
 			
 			RoomData rd = bf.Deserialize (file) as RoomData;
 			file.Close ();

@@ -474,8 +474,7 @@ public class MainCamera : MonoBehaviour {
 
 	public void GoToMenu()
 	{
-		// Starts without stopping a CameraScaleToGame that is still running, so both can run at
-		// the same time.
+		StopAllCoroutines();
 		StartCoroutine(CameraScaleToMenu());
 		if (Game.state != "fatality")
 		{
@@ -492,6 +491,7 @@ public class MainCamera : MonoBehaviour {
 
     public void GoToGame()
 	{
+		StopAllCoroutines();
 		StartCoroutine(CameraScaleToGame());
 	}
 

@@ -89,7 +89,7 @@ public class NativeShare : MonoBehaviour
 	void SaveTextureToFile(Texture2D texture, string path)
 	{
 		byte[] bytes = texture.EncodeToPNG();
-		FileStream fd = File.Open(path, FileMode.Create);
+		using FileStream fd = File.Open(path, FileMode.Create);
 		BinaryWriter bw = new BinaryWriter(fd);
 		bw.Write(bytes);
 		fd.Close();

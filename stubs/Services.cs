@@ -1,7 +1,8 @@
 // Stand-ins for outside services, not the real SDKs:
 // - Unity Ads (UnityEngine.Advertisements) and AdMob (GoogleMobileAds.Api): an ad plays over later
 //   frames and then reports its result. Settings: GAME_ADS_READY (a Unity ad is ready),
-//   GAME_ADS_RESULT (finished, skipped or failed), GAME_ADMOB_LOADS (an AdMob interstitial loads).
+//   GAME_ADS_RESULT (finished, skipped or failed), GAME_ADMOB_LOADS (an AdMob interstitial loads),
+//   GAME_ADMOB_TAPPED (the player taps the interstitial, which leaves the app, then closes it).
 // - The Google Analytics plugin (GoogleAnalyticsV4, EventHitBuilder): prints each hit.
 // - Steam (Steamworks.SteamFriends) and the Steam Workshop (SteamWorkshop): the workshop keeps each
 //   item as a file under persistentDataPath/workshop.
@@ -180,7 +181,9 @@ namespace GoogleMobileAds.Api
             if (!IsLoaded()) return;
             Debug.Log("AdMob stand-in: showing interstitial " + m_adUnitId);
             OnAdOpening?.Invoke(this, EventArgs.Empty);
-            StandIn.After(UnityEngine.Advertisements.Advertisement.AdFrames, () => { if (!m_destroyed) OnAdClosed?.Invoke(this, EventArgs.Empty); });
+            // A player who taps the ad leaves the app; the ad stays on the screen until it is closed.
+            if (StandIn.Flag("GAME_ADMOB_TAPPED", false)) StandIn.After(10, () => OnAdLeavingApplication?.Invoke(this, EventArgs.Empty));
+            StandIn.After(UnityEngine.Advertisements.Advertisement.AdFrames, () => OnAdClosed?.Invoke(this, EventArgs.Empty));
         }
 
         public void Destroy() { m_destroyed = true; m_loaded = false; }

@@ -87,13 +87,21 @@ public class FreeVersionTests
     [Fact]
     public void WithoutAUnityAdTheAdMobInterstitialIsLoadedAndShown()
     {
+        object[] commands = { SHARED_PREMIUM_START, "show", "click " + DIALOG + "playHolder/play\"", "frames 40",
+            "click Canvas/IngameGUI/stop", "frames 50", Premium(13), "click " + DIALOG + "adsHolder/ads\"", "frames 80", "show", "quit" };
         using GameRun game = new GameRun();
         GameRun.Setting("GAME_ADMOB_LOADS", "true");
-        string output = game.Run(SHARED_PREMIUM_START, "show", "click " + DIALOG + "playHolder/play\"", "frames 40",
-            "click Canvas/IngameGUI/stop", "frames 50", Premium(13), "click " + DIALOG + "adsHolder/ads\"", "frames 80", "show", "quit");
+        string output = game.Run(commands);
         Assert.Contains("button " + DIALOG.Trim('"') + "adsHolder/ads (not pressable)", output);
         Assert.Contains("RequestInterstitial admob\n", output);
         Assert.Contains("AdMob stand-in: showing interstitial", output);
+        Assert.Contains("GameBackground/countStarts/count: 3", output.Substring(output.LastIndexOf("HandleOnAdClosed event received.")));
+
+        // The player taps the ad, leaves the app, comes back and closes it.
+        using GameRun tapped = new GameRun();
+        GameRun.Setting("GAME_ADMOB_TAPPED", "true");
+        output = tapped.Run(commands);
+        Assert.Contains("HandleOnAdLeavingApplication event received.", output);
         Assert.Contains("GameBackground/countStarts/count: 3", output.Substring(output.LastIndexOf("HandleOnAdClosed event received.")));
     }
 
@@ -103,9 +111,10 @@ public class FreeVersionTests
         using GameRun game = new GameRun();
         GameRun.Setting("GAME_ADS_READY", "true");
         const string SHOWN = "call - UnityEngine.Advertisements.Advertisement shown";
-        string output = game.Run(GameRun.Enter("play"), "call - AdsManager ShowAdsIfTime", SHOWN, "frames 7200",
-            "call - AdsManager ShowAdsIfTime", SHOWN, "call - AdsManager ShowAdsIfTime", SHOWN, "quit");
-        Assert.Contains("=> 0\n", output);
+        const string PAUSE = "call Game Game PauseFromAds ", SCALE = "call - Time timeScale";
+        string output = game.Run(GameRun.Enter("play"), PAUSE + "true", "frames 1", SCALE, PAUSE + "false", "frames 1", SCALE,
+            "call - AdsManager ShowAdsIfTime", SHOWN, "frames 7200", "call - AdsManager ShowAdsIfTime", SHOWN, "call - AdsManager ShowAdsIfTime", SHOWN, "quit");
+        Assert.Contains("=> 0\n=> 1\n=> 0\n", output);
         Assert.Contains("=> 1\n=> 1\n", output);
     }
 

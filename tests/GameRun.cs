@@ -95,6 +95,6 @@ public sealed class GameRun : IDisposable
     public void Dispose()
     {
         if (Directory.Exists(DataPath)) Directory.Delete(DataPath, true);
-        foreach (string s in new[] { "GAME_ADS_READY", "GAME_ADS_RESULT", "GAME_ADMOB_LOADS", "GAME_SYSTEM_LANGUAGE" }) Setting(s, null);
+        foreach (string s in new[] { "GAME_ADS_READY", "GAME_ADS_RESULT", "GAME_ADMOB_LOADS", "GAME_ADMOB_TAPPED", "GAME_SYSTEM_LANGUAGE" }) Setting(s, null);
     }
 }

@@ -48,12 +48,13 @@ public class RoundTests
     {
         const string CAMERA = "call \"Main Camera\" ";
         string output = Run(PLAYING, "frames 60", CAMERA + "MainCamera GetSize", CAMERA + "MainCamera GoToGame", "frames 60",
+            CAMERA + "MainCamera GetSize", CAMERA + "MainCamera GoToMenu", "frames 5", CAMERA + "MainCamera GoToGame", "frames 60",
             CAMERA + "MainCamera GetSize", CAMERA + "MainCamera SetInZoom true", "frames 40", CAMERA + "MainCamera GetSize",
             CAMERA + "MainCamera SetInZoom false", "frames 90", CAMERA + "MainCamera GetSize",
             CAMERA + "MainCamera Shake 0", CAMERA + "MainCamera Shake 0", "call Managers/InputManager MyInputManager get_vibration",
             CAMERA + "MainCamera FatalityMode", CAMERA + "Camera cullingMask", "call GameBackground/black_scene GameObject get_activeSelf",
             CAMERA + "MainCamera NormalMode", CAMERA + "Camera cullingMask", "call GameBackground/black_scene GameObject get_activeSelf");
-        Assert.Contains("=> 5.923125\n=> 4.55625\n=> 2.5\n=> 4.55625\n=> (0.32, 0.32)\n=> 629280\n=> True\n=> 4194103\n=> False", output);
+        Assert.Contains("=> 5.923125\n=> 4.55625\n=> 4.55625\n=> 2.5\n=> 4.55625\n=> (0.32, 0.32)\n=> 629280\n=> True\n=> 4194103\n=> False", output);
     }
 
     [Fact]
