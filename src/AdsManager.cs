@@ -78,11 +78,11 @@ public class AdsManager : MonoBehaviour
 			if (needSave)
 			{
 				PlacementGrid placementGrid = GameObject.Find("PlacementGrid").GetComponent<PlacementGrid> ();
-				if (GameMode.GetGameMode () == 2) {
+				if (GameMode.GetGameMode () == GameMode.M_LAB_SANDBOX) {
 					placementGrid._SaveSandboxObjects ();
-				} else if (GameMode.GetGameMode () == 1) {
+				} else if (GameMode.GetGameMode () == GameMode.M_LAB_STORY) {
 					placementGrid._SaveObjects ();
-				} else if (GameMode.GetGameMode () == 3)
+				} else if (GameMode.GetGameMode () == GameMode.M_LAB_DESTROYER)
 				{
 					placementGrid._SaveDestroyerObjects();
 				}

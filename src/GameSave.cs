@@ -131,7 +131,7 @@ public class GameSave : MonoBehaviour {
 
 	public static void Save(){
 
-		if (!GameMode.GetInSandbox() && GameMode.GetGameMode() != 3) {
+		if (!GameMode.GetInSandbox() && GameMode.GetGameMode() != GameMode.M_LAB_DESTROYER) {
 
 			m_gameData.m_euros = PlayerMoney.GetEuros();
 			m_gameData.m_dollars = PlayerMoney.GetDollars();
@@ -232,7 +232,7 @@ public class GameSave : MonoBehaviour {
 		UpgradesGUI upgradesGUI = GameObject.Find("Canvas").GetComponent<GUIManager>().GetUpgradesGUI();
 
 		RoomData roomData = new RoomData ();
-		if(GameMode.GetGameMode() == 3){
+		if(GameMode.GetGameMode() == GameMode.M_LAB_DESTROYER){
 			roomData.m_isSandMode = true;
 		}
 		roomData.m_roomName = roomName;
@@ -243,7 +243,7 @@ public class GameSave : MonoBehaviour {
 		BinaryFormatter bf = new BinaryFormatter ();
 
 		string fileName = Application.persistentDataPath + "/" + roomName + ROOM_FILE_EXT;
-		if(GameMode.GetGameMode() == 3){
+		if(GameMode.GetGameMode() == GameMode.M_LAB_DESTROYER){
 			fileName = Application.persistentDataPath + "/" + roomName + DESERT_ROOM_FILE_EXT;
 		}
 
@@ -388,7 +388,7 @@ public class GameSave : MonoBehaviour {
 		List<string> retVal = new List<string>();
 
 		string extension = "*" + ROOM_FILE_EXT;
-		if(GameMode.GetGameMode() == 3){
+		if(GameMode.GetGameMode() == GameMode.M_LAB_DESTROYER){
 			extension = "*" + DESERT_ROOM_FILE_EXT;
 		}
 
@@ -406,7 +406,7 @@ public class GameSave : MonoBehaviour {
 		List<string> retVal = new List<string>();
 		
 		string extension = "*" + SUB_ROOM_FILE_EXT;
-		if(GameMode.GetGameMode() == 3){
+		if(GameMode.GetGameMode() == GameMode.M_LAB_DESTROYER){
 			extension = "*" + DESERT_SUB_ROOM_FILE_EXT;
 		}
 

@@ -198,11 +198,11 @@ public class MainMenuGUI : MonoBehaviour
         if (M_NEED_LOAD_MODE_AFTER_ADS)
         {// если был показ рекламы и надо после рекламы загрузить выбранный режим
             M_NEED_LOAD_MODE_AFTER_ADS = false;
-            if (m_modeAfterAds == 1)
+            if (m_modeAfterAds == GameMode.M_LAB_STORY)
                 PlayButtonClickNew();
-            else if (m_modeAfterAds == 2)
+            else if (m_modeAfterAds == GameMode.M_LAB_SANDBOX)
                 SandboxButtonClick();
-            else if (m_modeAfterAds == 3)
+            else if (m_modeAfterAds == GameMode.M_LAB_DESTROYER)
                 DestroyerModeButtonClick();
         }
 
@@ -247,7 +247,7 @@ public class MainMenuGUI : MonoBehaviour
             {
                 ShowLoadingText();
                 m_inLoadGameMode = true;
-                m_nextGameMode = 1;
+                m_nextGameMode = GameMode.M_LAB_STORY;
                 UISounds.PlayGuiButton();
             }
         }
@@ -259,7 +259,7 @@ public class MainMenuGUI : MonoBehaviour
         {
             ShowLoadingText();
             m_inLoadGameMode = true;
-            m_nextGameMode = 2;
+            m_nextGameMode = GameMode.M_LAB_SANDBOX;
         }
     }
 
@@ -270,7 +270,7 @@ public class MainMenuGUI : MonoBehaviour
             {
                 ShowLoadingText();
                 m_inLoadGameMode = true;
-                m_nextGameMode = 3;
+                m_nextGameMode = GameMode.M_LAB_DESTROYER;
             }
         }
     }
