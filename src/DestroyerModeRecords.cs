@@ -249,7 +249,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 		
 	private void UpdateRecordGUI(){
 		// After the panel is closed it is not reopened until Reset clears m_recordGUIWasDeleted.
-		if(!m_recordGUIWasDeleted && Game.state == "play"){
+		if(!m_recordGUIWasDeleted && Game.state == Game.PLAY_MODE){
 			// The panel opens only after the body has stayed at or below 0.1 speed for more than 3
 			// seconds in a row. Being on spikes or a stake restarts the wait, so a body stuck
 			// there never opens it.
@@ -409,7 +409,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 	}
 
 	private void UpdateFlightTime(){
-		if(Game.state != "play"){
+		if(Game.state != Game.PLAY_MODE){
 			return;
 		}
 		if(isFlight){
@@ -424,7 +424,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 	}
 
 	private void UpdateMaxSpeed(){
-		if(Game.state != "play"){
+		if(Game.state != Game.PLAY_MODE){
 			return;
 		}
 		
@@ -458,7 +458,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 	}
 
 	private void UpdateAngle(){
-		if(Game.state != "play"){
+		if(Game.state != Game.PLAY_MODE){
 			return;
 		}
 		// eulerAngles.z lies in [0, 360), so a jump of 100 or more between frames is taken as a

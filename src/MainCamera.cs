@@ -476,7 +476,7 @@ public class MainCamera : MonoBehaviour {
 	{
 		StopAllCoroutines();
 		StartCoroutine(CameraScaleToMenu());
-		if (Game.state != "fatality")
+		if (Game.state != Game.FATALITY_MODE)
 		{
 			int mask = LayerMask.GetMask("Default", "TransparentFX", "Ignore Raycast", "Water", "UI", "walls", "ragdoll", "weapon", "ragdoll_arms", "ragdoll_legs", "bullet", "weaponIgnoreWalls", "background", "fatality", "placement_grid", "ignore_collision", "decals", "ignoreRagdoll", "bullet_ignore_ragdoll");
 			m_camera.cullingMask = mask;

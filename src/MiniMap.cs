@@ -64,7 +64,7 @@ public class MiniMap : MonoBehaviour
     //обновление позиции и поврента иконки рэгдолла
     void UpdateRagdoll()
     {
-        if(Game.state != "play")
+        if(Game.state != Game.PLAY_MODE)
             return;
 
         //запоминаем позицию рэгдолла
