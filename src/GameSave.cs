@@ -362,16 +362,16 @@ public class GameSave : MonoBehaviour {
 				Quaternion rotation = (Quaternion) objType.rotation;
 
 				GameObject obj = placementGrid.CreateObject(objType.type, rotation, _pos, false, true, objType.placementType, (Vector3)objType.scale, objType.rotationSpeed);
-				if(objType.type == 8){
+				if(objType.type == PlacementGrid.TELEPORT){
 					if(TeleportManager.instance.teleportCount > 1){
 						//decrease cost
 						PlayerMoney.IncDollars(Game.instance.placementGrid.GetCost(objType.type));
 					}
-				}else if(objType.type == GameSave.A_Springality){
+				}else if(objType.type == PlacementGrid.MINI_LASER){
 					if(obj.GetComponent<MiniLaser>().connectedLaser != null){
 						PlayerMoney.IncDollars(Game.instance.placementGrid.GetCost(objType.type));
 					}
-				}else if(objType.type == GameSave.A_Bombality){
+				}else if(objType.type == PlacementGrid.TESLA){
 					if(obj.GetComponent<Tesla>().connectedLightning != null){
 						PlayerMoney.IncDollars(Game.instance.placementGrid.GetCost(objType.type));
 					}

@@ -161,11 +161,11 @@ public class GridElement : MonoBehaviour {
     }
 
     /// <summary>
-    /// Some weapons spawn a linked second piece; the cost is added back with IncDollars, apparently
-    /// so the pair is charged once.
+    /// Some weapons spawn a linked second piece; the cost is added back with IncDollars, so the
+    /// pair is charged once.
     /// </summary>
     private void CreateSecondPartOfWeapon(bool createNew) {
-        if (m_weaponType == 8) {
+        if (m_weaponType == PlacementGrid.TELEPORT) {
             TeleportManager teleportManager = GameObject.Find("Managers").GetComponent<TeleportManager>();
             if (teleportManager.IsTeleportAvailable()) {
                 PlayerMoney.IncDollars(p_grid.GetCost(GetWeaponType()));
@@ -173,13 +173,13 @@ public class GridElement : MonoBehaviour {
                 GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
                 m_buildingGUI.DisableTeleportButton();
             }
-        } else if (m_weaponType == 13) {
+        } else if (m_weaponType == PlacementGrid.TESLA) {
             if (LightningManager.needLightning()) {
                 PlayerMoney.IncDollars(p_grid.GetCost(GetWeaponType()));
                 p_grid.CreateLightning();
                 GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
             }
-        } else if (m_weaponType == 34) {
+        } else if (m_weaponType == PlacementGrid.MINI_LASER) {
             if (MiniLaserManager.needLaser()) {
                 PlayerMoney.IncDollars(p_grid.GetCost(GetWeaponType()));
                 p_grid.CreateMinilaser();
@@ -188,10 +188,10 @@ public class GridElement : MonoBehaviour {
         } else if (m_weaponType == 11) {
             m_buildingGUI.DisableBlockButton();
             GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
-        } else if (m_weaponType == 23) {
+        } else if (m_weaponType == PlacementGrid.DISCO) {
             m_buildingGUI.DisableDiscoButton();
             GameObject.Find("Canvas").GetComponent<GUIManager>().HideWeaponPrice();
-        } else if (m_weaponType == 18) {
+        } else if (m_weaponType == PlacementGrid.BARREL) {
             // Direction 0..3 picks the matching barrel variant; other values create nothing.
             switch (GetComponent<BarrelHolder>().m_direction) {
             case 0:
@@ -207,7 +207,7 @@ public class GridElement : MonoBehaviour {
                 p_grid.CreateBarrelD();
                 break;
             }
-        } else if (m_weaponType == 10) {
+        } else if (m_weaponType == PlacementGrid.SAW) {
             // The sign of the rotation speed decides which spin-direction variant follows, so zero
             // counts as reverse.
             float sawSpeed = GetComponent<BaseWeapon>().m_rotationSpeed;
@@ -216,7 +216,7 @@ public class GridElement : MonoBehaviour {
             } else {
                 p_grid.CreateSawR();
             }
-        } else if (m_weaponType == 9) {
+        } else if (m_weaponType == PlacementGrid.AXE) {
             float axeSpeed = GetComponent<BaseWeapon>().m_rotationSpeed;
             if (axeSpeed > 0f) {
                 p_grid.CreateAxe();
