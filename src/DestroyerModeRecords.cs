@@ -599,13 +599,13 @@ public class DestroyerModeRecords : MonoBehaviour {
 				// Achievements use the scaled distance past the start point, i.e. above 50 or 350
 				// displayed metres. The Sent flags stop a second request before the save reports
 				// it as opened; they are not cleared by Reset.
-				if(recScaly * SCALER > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(39) && !topSent){
+				if(recScaly * SCALER > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(GameSave.A_Top) && !topSent){
 					topSent = true;
-					GameSave.OpenSteamAchievement(39, 0u, 0u, true);
+					GameSave.OpenSteamAchievement(GameSave.A_Top, 0u, 0u, true);
 				}
-				if(recScaly * SCALER > ACH_DIST_RECORD_2 && !GameSave.IsSteamAchievementOpened(41) && !moonSent){
+				if(recScaly * SCALER > ACH_DIST_RECORD_2 && !GameSave.IsSteamAchievementOpened(GameSave.A_Moon) && !moonSent){
 					moonSent = true;
-					GameSave.OpenSteamAchievement(41, 0u, 0u, true);
+					GameSave.OpenSteamAchievement(GameSave.A_Moon, 0u, 0u, true);
 				}
 
 			}
@@ -626,9 +626,9 @@ public class DestroyerModeRecords : MonoBehaviour {
 				if(m_currRightLine.activeSelf){
 					m_currRightLine.SetActive(false);
 				}
-				if(recScalx > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(38) && !rightSent){
+				if(recScalx > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(GameSave.A_Right) && !rightSent){
 					rightSent = true;
-					GameSave.OpenSteamAchievement(38, 0u, 0u, true);
+					GameSave.OpenSteamAchievement(GameSave.A_Right, 0u, 0u, true);
 				}
 			}
 			m_rightLine.transform.position = new Vector3(m_rightRecord, m_cameraTransform.position.y, 0);
@@ -647,10 +647,10 @@ public class DestroyerModeRecords : MonoBehaviour {
 					m_currLeftLine.SetActive(false);
 				}
 				// Left distances are negative after adding x, so the absolute value is compared.
-				if(Mathf.Abs(recScalx) > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(37)
+				if(Mathf.Abs(recScalx) > ACH_DIST_RECORD && !GameSave.IsSteamAchievementOpened(GameSave.A_Left)
 					&& !leftSent){
 					leftSent = true;
-					GameSave.OpenSteamAchievement(37, 0u, 0u, true);
+					GameSave.OpenSteamAchievement(GameSave.A_Left, 0u, 0u, true);
 				}
 			}
 			m_leftLine.transform.position = new Vector3(m_leftRecord, m_cameraTransform.position.y, 0);

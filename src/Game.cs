@@ -1886,7 +1886,9 @@ m_guiManager
 .
 ShowGUI
 (
-1
+GUIManager
+.
+GUI_BUILDING
 )
 ;
 m_guiManager

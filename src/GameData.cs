@@ -8,7 +8,7 @@ using System.Collections.Generic;
 [System.Serializable]
 public class GameData {
     public int m_euros;
-    public int m_dollars = 75;
+    public int m_dollars = PlayerMoney.START_DOLLARS;
     public int m_version = 550;
     public int m_damageRecord;
     public bool m_cartoonShown;
@@ -35,11 +35,11 @@ public class GameData {
     public bool m_viralShown;
 
     /// <summary>
-    /// Per-weapon arrays are sized for 39 weapon types, matching the 39 levels copied in
-    /// RoomData.SetupUpgrades; adding a weapon means growing both.
+    /// Per-weapon arrays are sized for the UpgradesGUI.WEAPONS weapon types, as many as the levels
+    /// that RoomData.SetupUpgrades copies.
     /// </summary>
-    public bool[] m_openedWeaponsStory = new bool[39];
-    public int[] m_fatalitiesCount = new int[39];
+    public bool[] m_openedWeaponsStory = new bool[UpgradesGUI.WEAPONS];
+    public int[] m_fatalitiesCount = new int[UpgradesGUI.WEAPONS];
 
     public int m_damageRecordStory;
     public int m_damageRecordSandbox;
@@ -57,5 +57,5 @@ public class GameData {
     /// lose entries.
     /// </summary>
     public bool[] m_completedAchievements = new bool[132];
-    public bool[] m_completedSteamAchievements = new bool[42];
+    public bool[] m_completedSteamAchievements = new bool[GameSave.TOTAL_STEAM_ACHIEVEMENTS];
 }

@@ -551,7 +551,7 @@ public class MainMenuGUI : MonoBehaviour
         MenuButtonProgress playProg = m_mainMenuButtons.transform.Find("play").GetComponent<MenuButtonProgress>();
         if(playProg != null)
         {
-            playProg.SetProgress((int)GameSave.GetCompletedAchievementNum(), 120);
+            playProg.SetProgress((int)GameSave.GetCompletedAchievementNum(), BaseAchievement.STORY_ACHIEVEMENTS);
         }
         
         //sandbox button
@@ -566,7 +566,7 @@ public class MainMenuGUI : MonoBehaviour
         else
         {
             sandboxProg.SetBarColor(SANDBOX_INACTIVE_COLOR);
-            sandboxProg.SetProgress(GameSave.GetDamageRecord(), 16100);
+            sandboxProg.SetProgress(GameSave.GetDamageRecord(), HealthGUI.SANDBOX_OPEN_RECORD);
         }
 
         MenuButtonProgress desertProg = m_mainMenuButtons.transform.Find("desert").GetComponent<MenuButtonProgress>();

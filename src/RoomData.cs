@@ -11,12 +11,12 @@ public class RoomData {
    public List<int> m_weaponsLevels = new List<int>();
 
    /// <summary>
-   /// Requires at least 39 entries in the array, otherwise indexing throws; the list is cleared
+   /// Requires at least UpgradesGUI.WEAPONS entries in the array, otherwise indexing throws; the list is cleared
    /// first so repeated calls never append duplicates.
    /// </summary>
    public void SetupUpgrades(int[] ugrades){
        m_weaponsLevels.Clear();
-       for(int counter = 0; counter < 39; counter++){
+       for(int counter = 0; counter < UpgradesGUI.WEAPONS; counter++){
            m_weaponsLevels.Add(ugrades[counter]);
        }
    }
