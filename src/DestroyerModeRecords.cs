@@ -284,7 +284,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 	}
 
 	private void CreateRecordGUI(){
-		m_recordGUI = Instantiate(m_recordGUIPref) as GameObject;
+		m_recordGUI = Instantiate(m_recordGUIPref);
 		m_recordGUI.transform.SetParent(GameObject.Find("Canvas").transform);
 		m_recordGUI.transform.localPosition = new Vector3(0f, -24, 0);
 		m_recordGUI.transform.localScale = Vector3.one;
@@ -441,7 +441,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 			_averageMaxSpeed += currentVelocity;
 			_frameCounter ++;
 		} else {
-			currentVelocity = _averageMaxSpeed / (float)COUNT_FRAMES_AVERAGE_SPEED;
+			currentVelocity = _averageMaxSpeed / COUNT_FRAMES_AVERAGE_SPEED;
 			_averageMaxSpeed = 0f;
 			_frameCounter = 0;
 

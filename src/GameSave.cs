@@ -359,9 +359,8 @@ public class GameSave : MonoBehaviour {
 				ObjectType objType = rd.m_objects[i];
 				
 				Vector3 _pos = new Vector3(objType.pos.x, objType.pos.y, 0);
-				Quaternion rotation = (Quaternion) objType.rotation;
 
-				GameObject obj = placementGrid.CreateObject(objType.type, rotation, _pos, false, true, objType.placementType, (Vector3)objType.scale, objType.rotationSpeed);
+				GameObject obj = placementGrid.CreateObject(objType.type, objType.rotation, _pos, false, true, objType.placementType, objType.scale, objType.rotationSpeed);
 				if(objType.type == PlacementGrid.TELEPORT){
 					if(TeleportManager.instance.teleportCount > 1){
 						//decrease cost
@@ -426,9 +425,8 @@ public class GameSave : MonoBehaviour {
 		for(int i = 0; i < m_gameData.m_objects.Count; i ++){
 			ObjectType obj = m_gameData.m_objects[i];
 			Vector3 _pos = new Vector3(obj.pos.x, obj.pos.y, 0);
-			Quaternion rotation = (Quaternion) obj.rotation;
 
-			placementGrid.CreateObject(obj.type, rotation, _pos, false, false, obj.placementType, (Vector3)obj.scale, obj.rotationSpeed);
+			placementGrid.CreateObject(obj.type, obj.rotation, _pos, false, false, obj.placementType, obj.scale, obj.rotationSpeed);
 		}
 		GameSave.IN_LOAD_GAME = false;
 		
@@ -456,9 +454,8 @@ public class GameSave : MonoBehaviour {
 		for(int i = 0; i < m_gameData.m_objectsSandbox.Count; i ++){
 			ObjectType obj = m_gameData.m_objectsSandbox[i];
 			Vector3 _pos = new Vector3(obj.pos.x, obj.pos.y, 0);
-			Quaternion rotation = (Quaternion) obj.rotation;
 			
-			placementGrid.CreateObject(obj.type, rotation, _pos, false, false, obj.placementType, (Vector3)obj.scale, obj.rotationSpeed);
+			placementGrid.CreateObject(obj.type, obj.rotation, _pos, false, false, obj.placementType, obj.scale, obj.rotationSpeed);
 		}
 		GameSave.IN_LOAD_GAME = false;
 		
@@ -484,9 +481,8 @@ public class GameSave : MonoBehaviour {
 			for(int i = 0; i < m_gameData.m_objectsDestroer.Count; i ++){
 				ObjectType obj = m_gameData.m_objectsDestroer[i];
 				Vector3 _pos = new Vector3(obj.pos.x, obj.pos.y, 0);
-				Quaternion rotation = (Quaternion) obj.rotation;
 				
-				placementGrid.CreateObject(obj.type, rotation, _pos, false, false, obj.placementType, (Vector3)obj.scale, obj.rotationSpeed);
+				placementGrid.CreateObject(obj.type, obj.rotation, _pos, false, false, obj.placementType, obj.scale, obj.rotationSpeed);
 			}
 		}
 		
@@ -496,7 +492,7 @@ public class GameSave : MonoBehaviour {
 		gui.GetUpgradesGUI().SetWeaponLevelsToMax();
 		gui.GetBaseGUI().SetVisibleAchievements(0);
 		gui.GetBaseGUI().ShowDesertLabel();
-		gui.GetHealthGUI().SetRecordDamage(Mathf.RoundToInt(16100f), false, true);
+		gui.GetHealthGUI().SetRecordDamage(16100, false, true);
 		gui.GetHealthGUI().HideWeaponsBar();
 		gui.GetBuildingGUI().OpenAllWeapons();
 		gui.HideTutorialHolder();
@@ -562,9 +558,9 @@ public class GameSave : MonoBehaviour {
 			
 			ObjectType objType = new ObjectType();
 			
-			objType.pos = (SerializableVector3)tempObj.transform.position;
-			objType.scale = (SerializableVector3)tempObj.transform.localScale;
-			objType.rotation = (SerializableQuaternion) tempObj.transform.rotation;
+			objType.pos = tempObj.transform.position;
+			objType.scale = tempObj.transform.localScale;
+			objType.rotation = tempObj.transform.rotation;
 			
 			objType.type = element.GetWeaponType();
 			objType.placementType = element.GetMyPlacement();
@@ -591,9 +587,9 @@ public class GameSave : MonoBehaviour {
 			
 			ObjectType objType = new ObjectType();
 			
-			objType.pos = (SerializableVector3)tempObj.transform.position;
-			objType.scale = (SerializableVector3)tempObj.transform.localScale;
-			objType.rotation = (SerializableQuaternion) tempObj.transform.rotation;
+			objType.pos = tempObj.transform.position;
+			objType.scale = tempObj.transform.localScale;
+			objType.rotation = tempObj.transform.rotation;
 			
 			objType.type = element.GetWeaponType();
 			objType.placementType = element.GetMyPlacement();
@@ -617,9 +613,9 @@ public class GameSave : MonoBehaviour {
 			
 			ObjectType objType = new ObjectType();
 			
-			objType.pos = (SerializableVector3)tempObj.transform.position;
-			objType.scale = (SerializableVector3)tempObj.transform.localScale;
-			objType.rotation = (SerializableQuaternion) tempObj.transform.rotation;
+			objType.pos = tempObj.transform.position;
+			objType.scale = tempObj.transform.localScale;
+			objType.rotation = tempObj.transform.rotation;
 			
 			objType.type = element.GetWeaponType();
 			objType.placementType = element.GetMyPlacement();

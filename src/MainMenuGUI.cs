@@ -513,7 +513,7 @@ public class MainMenuGUI : MonoBehaviour
 
         path = "cartoon/mobile/CARTOON_mobile";
         _cartoonPrefab = Resources.Load(path, typeof(GameObject)) as GameObject;
-        _cartoonCurrent = Instantiate(_cartoonPrefab, GameObject.Find("cartoon_holder").transform) as GameObject;
+        _cartoonCurrent = Instantiate(_cartoonPrefab, GameObject.Find("cartoon_holder").transform);
 
 
         return _cartoonCurrent;
