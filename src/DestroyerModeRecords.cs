@@ -96,8 +96,8 @@ public class DestroyerModeRecords : MonoBehaviour {
 
 	private Transform m_cameraTransform;
 
-	private float m_currentTimeToCreateRectordGUI = 0f;
-	private float m_timeToCreateRectordGUI = 3f;
+	private float m_currentTimeToCreateRecordGUI = 0f;
+	private float m_timeToCreateRecordGUI = 3f;
 	private bool m_recordGUIWasDeleted = false;
 
 	#region speed record
@@ -254,18 +254,18 @@ public class DestroyerModeRecords : MonoBehaviour {
 			// seconds in a row. Being on spikes or a stake restarts the wait, so a body stuck
 			// there never opens it.
 			if(m_bodyRigidbody.velocity.magnitude <= 0.1f && m_recordGUI == null){
-				m_currentTimeToCreateRectordGUI += Time.deltaTime;
+				m_currentTimeToCreateRecordGUI += Time.deltaTime;
 
 				if(m_game.GetRagdoll().IsOnSpikes() || m_game.GetRagdoll().isOnStake){
-					m_currentTimeToCreateRectordGUI = 0f;
+					m_currentTimeToCreateRecordGUI = 0f;
 				}
 
-				if(m_currentTimeToCreateRectordGUI > m_timeToCreateRectordGUI){
+				if(m_currentTimeToCreateRecordGUI > m_timeToCreateRecordGUI){
 					CreateRecordGUI();
-					m_currentTimeToCreateRectordGUI = 0f;
+					m_currentTimeToCreateRecordGUI = 0f;
 				}
 			} else {
-				m_currentTimeToCreateRectordGUI = 0f;
+				m_currentTimeToCreateRecordGUI = 0f;
 			}
 		}
 	}
@@ -823,7 +823,7 @@ public class DestroyerModeRecords : MonoBehaviour {
 		m_counterClockwise = 0f;
 		m_body = null;
 
-		m_currentTimeToCreateRectordGUI = 0f;
+		m_currentTimeToCreateRecordGUI = 0f;
 		// m_recordGUIWasDeleted is set by DestroyRecordGUI, so it has to be cleared after that
 		// call for the panel to be able to appear again.
 		DestroyRecordGUI();

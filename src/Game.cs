@@ -184,7 +184,7 @@ m_inited
 ;
 
 /// <summary>
-/// Never read in the shown code. AddFullStartsAfterAdsSucces writes the literal 3 instead.
+/// Never read. AddFullStartsAfterAdsSucces writes the literal 3 instead.
 /// </summary>
 private
 static
@@ -2256,7 +2256,7 @@ StartButtonBlink
 )
 ;
 GameObject
-Disco
+disco
 =
 p_grid
 .
@@ -2266,10 +2266,10 @@ GetDisco
 ;
 if
 (
-Disco
+disco
 )
 {
-Disco
+disco
 .
 GetComponent
 <

@@ -111,17 +111,17 @@ public class Localization
 		}
 
 		Language lang = (_lang == Language.NULL) ? m_currentLanguage : _lang;
-		string localizatedText = string.Empty;
+		string localizedText = string.Empty;
 
 		if(m_locDict.ContainsKey(_textID))
-			localizatedText = m_locDict[_textID][(int)lang];
+			localizedText = m_locDict[_textID][(int)lang];
 		else
-			localizatedText = "<text: " + _textID + " not found>";
+			localizedText = "<text: " + _textID + " not found>";
 
-		if(localizatedText == null)
-			localizatedText = "translate error";
+		if(localizedText == null)
+			localizedText = "translate error";
 
-		return localizatedText;
+		return localizedText;
 	}
 
 	static XmlDocument xmlDoc = null;
@@ -186,7 +186,7 @@ public class Localization
 		}
 	}
 
-	private static void SetLenguageFromSteam(string forceLang = "")
+	private static void SetLanguageFromSteam(string forceLang = "")
 	{
 		string steamLanguage = string.Empty;
 		if (forceLang == string.Empty) 
@@ -273,6 +273,6 @@ public class Localization
 			name = "dutch";
 			break;
 		}
-		SetLenguageFromSteam (name);
+		SetLanguageFromSteam (name);
 	}
 }

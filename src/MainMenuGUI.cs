@@ -13,7 +13,7 @@ public class MainMenuGUI : MonoBehaviour
 {
     
     private const uint SANDBOX_INACTIVE_COLOR = 0xFFFFFF3Du;
-    private const uint SANBOX_ACTICE_COLOR = 0x00FF37FFu;
+    private const uint SANDBOX_ACTIVE_COLOR = 0x00FF37FFu;
     GameObject m_doors;
     GameObject m_back;
     GameObject m_mainMenuButtons;
@@ -559,7 +559,7 @@ public class MainMenuGUI : MonoBehaviour
 
         if (GameSave.IsSandboxAvaible())
         {
-            sandboxProg.SetBarColor(SANBOX_ACTICE_COLOR);
+            sandboxProg.SetBarColor(SANDBOX_ACTIVE_COLOR);
             sandboxProg.SetProgress(GameSave.GetDamageRecordSandbox(), 80500);
             m_mainMenuButtons.transform.Find("sandbox_help").gameObject.SetActive(false);
         }
@@ -573,7 +573,7 @@ public class MainMenuGUI : MonoBehaviour
 
         if (GameSave.IsDesertModeAvailable())
         {
-            desertProg.SetBarColor(SANBOX_ACTICE_COLOR);
+            desertProg.SetBarColor(SANDBOX_ACTIVE_COLOR);
             desertProg.SetFProgress(DestroyerModeRecords.maxDistRecord, 100.0f);
             m_mainMenuButtons.transform.Find("desert").Find("sandbox_help").gameObject.SetActive(false);
             string type = DestroyerModeRecords.maxDistType;

@@ -67,11 +67,11 @@ public class MenuButtonProgress : MonoBehaviour
     Color UIntToColor(uint color)
     {
         // Reads the value as 0xRRGGBBAA, e.g. 0x00FF37FF gives opaque green with red 0.
-        float a = (byte)(color >> 24);
-        float b = (byte)(color >> 16);
-        float c = (byte)(color >> 8);
-        float d = (byte)(color >> 0);
-        return new Color(a / 255.0f, b / 255.0f, c / 255.0f, d / 255.0f);
+        float r = (byte)(color >> 24);
+        float g = (byte)(color >> 16);
+        float b = (byte)(color >> 8);
+        float a = (byte)(color >> 0);
+        return new Color(r / 255.0f, g / 255.0f, b / 255.0f, a / 255.0f);
     }
 
 

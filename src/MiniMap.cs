@@ -78,7 +78,7 @@ public class MiniMap : MonoBehaviour
         m_ragdollIconPos.z = 0;
         m_ragdollIcon.transform.localPosition = m_ragdollIconPos;
 
-        //обновление угла иконки рэγдолла
+        //обновление угла иконки рэгдолла
         //в зависимости от вектора движения груза
         Vector3 forward = m_mainBody.GetComponent<Rigidbody2D>().velocity;
         // Below speed 1 the heading is unstable, so the last angle is kept.

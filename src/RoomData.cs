@@ -14,10 +14,10 @@ public class RoomData {
    /// Requires at least UpgradesGUI.WEAPONS entries in the array, otherwise indexing throws; the list is cleared
    /// first so repeated calls never append duplicates.
    /// </summary>
-   public void SetupUpgrades(int[] ugrades){
+   public void SetupUpgrades(int[] upgrades){
        m_weaponsLevels.Clear();
        for(int counter = 0; counter < UpgradesGUI.WEAPONS; counter++){
-           m_weaponsLevels.Add(ugrades[counter]);
+           m_weaponsLevels.Add(upgrades[counter]);
        }
    }
 }
