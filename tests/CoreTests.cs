@@ -2,7 +2,7 @@ using System;
 using System.IO;
 using Xunit;
 
-/// <summary>The rules that every job rests on: the save file and the localization.</summary>
+/// <summary>The rules that every mode rests on: the save file and the localization.</summary>
 public class CoreTests : IDisposable
 {
     readonly string m_data = Path.Combine(Path.GetTempPath(), "game-core-" + Guid.NewGuid().ToString("N"));
