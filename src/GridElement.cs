@@ -274,14 +274,12 @@ public class GridElement : MonoBehaviour {
         m_realSize = m_collider.size;
         m_realOffset = m_collider.offset;
         Vector2 size = m_collider.size;
-        Vector2 offset = m_collider.offset;
         if (m_collider.size.x > m_collider.size.y) {
             size.x = size.y;
         } else {
             size.y = size.x;
         }
         m_collider.size = size;
-        m_collider.offset = offset;
     }
 
     public void SetCollisionCollider() {
