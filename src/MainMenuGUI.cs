@@ -337,21 +337,21 @@ public class MainMenuGUI : MonoBehaviour
         
         if (m_mainSoundSlider != null)
         {
-            m_mainSoundSlider.minValue = SoundManager.DecibelToLinear(-80.0f);
+            m_mainSoundSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_DB);
             m_mainSoundSlider.maxValue = SoundManager.DecibelToLinear(0.0f);
             m_mainSoundSlider.value = SoundManager.DecibelToLinear(SoundManager.mainVolume);
         }
         
         if (m_sfxSlider != null)
         {
-            m_sfxSlider.minValue = SoundManager.DecibelToLinear(-80.0f);
+            m_sfxSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_DB);
             m_sfxSlider.maxValue = SoundManager.DecibelToLinear(+5.0f);
             m_sfxSlider.value = SoundManager.DecibelToLinear(SoundManager.sfxVolume);
         }
 
         if (m_musicSlider != null)
         {
-            m_musicSlider.minValue = SoundManager.DecibelToLinear(-80.0f);
+            m_musicSlider.minValue = SoundManager.DecibelToLinear(SoundManager.MIN_DB);
             m_musicSlider.maxValue = SoundManager.DecibelToLinear(-5.0f);
             m_musicSlider.value = SoundManager.DecibelToLinear(SoundManager.musicVolume);
         }
