@@ -17,7 +17,7 @@ public class BuildingGUI : MonoBehaviour {
 	void Start(){
 		m_dollars = transform.Find("dollars").GetComponent<Text>();
 		m_euros = transform.Find("euros").GetComponent<Text>();
-		for(int type = 0; type < GameSave.A_Top; type ++){
+		for(int type = 0; type < UpgradesGUI.WEAPONS; type ++){
 			EnableButton(type);
 		}
 	}
@@ -72,7 +72,7 @@ public class BuildingGUI : MonoBehaviour {
 
 	public void OpenAllWeapons(){
 		m_allOpen = true;
-		for(int type = 0; type < GameSave.A_Top; type ++){
+		for(int type = 0; type < UpgradesGUI.WEAPONS; type ++){
 			EnableButton(type);
 		}
 	}

@@ -115,7 +115,7 @@ public class GameSave : MonoBehaviour {
 
 	//list of weapons used ONLY in story mode
 	public static void ClearStoryWeapons(){
-		m_gameData.m_openedWeaponsStory = new bool[A_Top];
+		m_gameData.m_openedWeaponsStory = new bool[UpgradesGUI.WEAPONS];
 	}
 
 	public static void SaveBoughtFullVersion(){
@@ -185,7 +185,7 @@ public class GameSave : MonoBehaviour {
 		m_gameData.m_cartoonShown = true;
 
 		if (!isLoaded) {
-			for(int i = 0; i < A_Top; i ++){
+			for(int i = 0; i < UpgradesGUI.WEAPONS; i ++){
 				m_gameData.m_upgrades.Add(0);
 			}
 
@@ -305,7 +305,7 @@ public class GameSave : MonoBehaviour {
 	}
 
 	public static bool[] GetUsedWeapons(string roomFilePath){
-		bool[] usedWeapons = new bool[GameSave.A_Top];
+		bool[] usedWeapons = new bool[UpgradesGUI.WEAPONS];
 		if(File.Exists(roomFilePath)){
 			BinaryFormatter bf = new BinaryFormatter ();
 
@@ -504,12 +504,12 @@ public class GameSave : MonoBehaviour {
 	public static void ParseData(){
 
 		if(m_gameData.m_openedWeaponsStory == null){
-			m_gameData.m_openedWeaponsStory = new bool[A_Top];
+			m_gameData.m_openedWeaponsStory = new bool[UpgradesGUI.WEAPONS];
 			m_gameData.m_damageRecordStory = m_gameData.m_damageRecord;
 		}
 
 		if(m_gameData.m_fatalitiesCount == null){
-			m_gameData.m_fatalitiesCount = new int[A_Top];
+			m_gameData.m_fatalitiesCount = new int[UpgradesGUI.WEAPONS];
 		}
 
 		PlayerMoney.LoadMoney (m_gameData.m_dollars, m_gameData.m_euros);
@@ -541,7 +541,7 @@ public class GameSave : MonoBehaviour {
 	public static void SetUpgrades(int[] upgrades){
 		m_gameData.m_upgrades.Clear ();
 
-		for (int i = 0; i < A_Top; i ++) {
+		for (int i = 0; i < UpgradesGUI.WEAPONS; i ++) {
 			m_gameData.m_upgrades.Add(upgrades[i]);
 		}
 
@@ -840,7 +840,7 @@ public class GameSave : MonoBehaviour {
 
 		m_gameData.m_upgrades.Clear ();
 
-		for (int i = 0; i < A_Top; i ++) {
+		for (int i = 0; i < UpgradesGUI.WEAPONS; i ++) {
 			m_gameData.m_upgrades.Add(0);
 		}
 

@@ -16,7 +16,7 @@ public class PlacementGrid : MonoBehaviour {
 	public const int MINI_LASER = 34;
 
 	[SerializeField]
-	private GameObject[] m_weaponPrefabs = new GameObject[GameSave.A_Top];
+	private GameObject[] m_weaponPrefabs = new GameObject[UpgradesGUI.WEAPONS];
 
 	[SerializeField]
 	private GameObject m_goldenBackPref;

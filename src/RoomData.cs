@@ -11,8 +11,8 @@ public class RoomData {
    public List<int> m_weaponsLevels = new List<int>();
 
    /// <summary>
-   /// Requires at least UpgradesGUI.WEAPONS entries in the array, otherwise indexing throws; the list is cleared
-   /// first so repeated calls never append duplicates.
+   /// Requires at least UpgradesGUI.WEAPONS entries in the array, otherwise indexing throws; the
+   /// list is cleared first so repeated calls never append duplicates.
    /// </summary>
    public void SetupUpgrades(int[] upgrades){
        m_weaponsLevels.Clear();

@@ -4,13 +4,13 @@ using UnityEngine;
 /// How many weapons of each type stand on the grid.
 /// </summary>
 public class WeaponsCounter {
-	static int[] m_counters = new int[GameSave.A_Top];
+	static int[] m_counters = new int[UpgradesGUI.WEAPONS];
 
 	public static void Init(){
 	}
 
 	public static void ResetCounters(){
-		m_counters = new int[GameSave.A_Top];
+		m_counters = new int[UpgradesGUI.WEAPONS];
 	}
 
 	public static void Inc(int type){
