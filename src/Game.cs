@@ -243,7 +243,7 @@ m_destroyerMode
 ;
 
 int
-temp
+m_fixedFrames
 ;
 
 public
@@ -850,7 +850,7 @@ NEED_PRINT
 =
 true
 ;
-temp
+m_fixedFrames
 ++
 ;
 }
